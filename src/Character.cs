@@ -44,7 +44,7 @@ public class Character
             if (m_AtkOne == 0 && m_AtkTwo == 0)
             {
                 // Unwritten copies fall back to the base config value, not 0.
-                return (int)Data.Atk;
+                return (int)Data.Attack;
             }
             ObscuredInt atkOne = LanridorEncrypt.DecodeNum(m_AtkOne, 15);
             ObscuredInt atkTwo = LanridorEncrypt.DecodeNum(m_AtkTwo, 18);
@@ -97,7 +97,7 @@ public class Character
         LockAutoCom = lockAutoCom;
         Data = data;
         // Attack grows with level: base 50 at level 3 gives 15.
-        Atk = (int)(data.Atk * level)/10;
+        Atk = (int)(data.Attack * (ulong)level)/10;
         CriRate = data.CriRate;
    }
 
@@ -195,5 +195,62 @@ public class Character
         Singleton<GamePlayManager>.Instance.CurAllCharacter.Remove(Data.Id);
         GameGlobalManager.OpenCommonConfirem(Singleton<LanguageManager>.Instance.GetWordById(330), string.Format(Singleton<LanguageManager>.Instance.GetWordById(337), count, (Data.LevelUpAward + value)));
         Singleton<ArchiveManager>.Instance.SaveGlobal();
+    }
+
+    /// <summary>
+    /// Special skills by Data.SpecialId: 1 more damage, 2 more crit chance, 3 more crit damage, 4 a
+    /// chance to be shot again once when worn out in battle. The value, in percent, is StartParam
+    /// plus UpParam for each level above 1.
+    /// </summary>
+    private static readonly string[] m_SpecialDes = { "", "攻击伤害提升{0}%", "暴击概率提升{0}%", "暴击伤害提升{0}%", "耐久耗尽时有{0}%概率复活" };
+
+    private float GetSpecialVal(int specialId)
+    {
+        if (Data.SpecialId != specialId)
+        {
+            return 0;
+        }
+        return float.Parse(Data.StartParam, System.Globalization.CultureInfo.InvariantCulture) + float.Parse(Data.UpParam, System.Globalization.CultureInfo.InvariantCulture) * (Level - 1);
+    }
+
+    public string GetSpecialDes()
+    {
+        if (Data.SpecialId <= 0 || Data.SpecialId >= m_SpecialDes.Length)
+        {
+            return "";
+        }
+        return string.Format(Singleton<LanguageManager>.Instance.GetWordByContent(m_SpecialDes[Data.SpecialId]), GetSpecialVal(Data.SpecialId));
+    }
+
+    /// <summary>
+    /// Extra damage as a fraction: 0.2 adds a fifth of the attack.
+    /// </summary>
+    public float AddHurmProb()
+    {
+        return GetSpecialVal(1) / 100;
+    }
+
+    /// <summary>
+    /// Crit chance in percent.
+    /// </summary>
+    public float GetCritProb()
+    {
+        return CriRate + GetSpecialVal(2);
+    }
+
+    /// <summary>
+    /// Crit damage bonus as a fraction, on top of the base 1.1 times.
+    /// </summary>
+    public float GetCritHurm()
+    {
+        return GetSpecialVal(3) / 100;
+    }
+
+    /// <summary>
+    /// Chance in percent that a worn-out battle character is shot again.
+    /// </summary>
+    public float GetResurgenceProb()
+    {
+        return GetSpecialVal(4);
     }
 }

@@ -117,4 +117,36 @@ public class CharacterBase
     [ProtoMember(17)]
     [XmlAttribute("IconPath")]
     public string IconPath { get; set; }
+
+    /// <summary>
+    /// Crit chance in percent.
+    /// </summary>
+    [ProtoMember(18)]
+    [XmlAttribute("CriRate")]
+    public int CriRate { get; set; }
+
+    /// <summary>
+    /// Rows of AttributeAdditionData with this quality add to the crystals paid on a level-up.
+    /// </summary>
+    [ProtoMember(19)]
+    [XmlAttribute("Quality")]
+    public int Quality { get; set; }
+
+    /// <summary>
+    /// Crystals paid by Character.Up for a tier not yet found: Random.Range(min, max), max excluded.
+    /// </summary>
+    [ProtoMember(20)]
+    [XmlAttribute("GetMojingMin")]
+    public int GetMojingMin { get; set; }
+
+    [ProtoMember(21)]
+    [XmlAttribute("GetMojingMax")]
+    public int GetMojingMax { get; set; }
+
+    /// <summary>
+    /// Crystals paid by every level-up of this character.
+    /// </summary>
+    [ProtoMember(22)]
+    [XmlAttribute("LevelUpAward")]
+    public int LevelUpAward { get; set; }
 }

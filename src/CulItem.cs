@@ -140,7 +140,7 @@ public class CulItem : BaseUItem
         m_NoBattleTog.isOn = !Character.IsNoBattle;
         m_NameTex.text = Character.Data.Name;
         m_SpecialText.text = Character.GetSpecialDes();
-        m_ContentTex.text = string.Format(Singleton<LanguageManager>.Instance.GetWordById(23), GameGlobalManager.NumUnit(Character.CurAttack, true), Character.Durability);
+        m_ContentTex.text = string.Format(Singleton<LanguageManager>.Instance.GetWordById(23), GameGlobalManager.NumUnit(Character.Atk, true), Character.Data.Durability);
 
         // The skin toggle appears only when the hero has a skin look and its id is among the
         // unlocked skins.
@@ -161,20 +161,20 @@ public class CulItem : BaseUItem
 
         // Cost is UpGold times the current level, e.g. 50 at level 3 costs 150. It turns red when
         // above current gold, but only the display changes.
-        if (Character.Data.UpGold * Character.m_CurLevel > Singleton<GamePlayManager>.Instance.Gold)
+        if ((ulong)(Character.Data.UpGold * Character.Level) > Singleton<GamePlayManager>.Instance.Gold)
         {
-            m_ValueText.text = string.Format("<color=#DC143C>{0}</color>", GameGlobalManager.NumUnit(Character.Data.UpGold * Character.m_CurLevel, true));
+            m_ValueText.text = string.Format("<color=#DC143C>{0}</color>", GameGlobalManager.NumUnit(Character.Data.UpGold * Character.Level, true));
         }
         else
         {
-            m_ValueText.text = GameGlobalManager.NumUnit(Character.Data.UpGold * Character.m_CurLevel, true);
+            m_ValueText.text = GameGlobalManager.NumUnit(Character.Data.UpGold * Character.Level, true);
         }
         m_UpText.text = string.Format(Singleton<LanguageManager>.Instance.GetWordById(24), GameGlobalManager.NumUnit(Character.Data.AttackGoUp, true));
-        m_DesTex.text = string.Format(Singleton<LanguageManager>.Instance.GetWordById(25), Character.m_CurLevel, Character.Data.UpCount);
+        m_DesTex.text = string.Format(Singleton<LanguageManager>.Instance.GetWordById(25), Character.Level, Character.Data.UpCount);
 
 
         // At UpCount the button is hidden, which also ends any hold-repeat in progress.
-        if (Character.m_CurLevel >= Character.Data.UpCount)
+        if (Character.Level >= Character.Data.UpCount)
         {
             m_UpBtn.gameObject.SetActive(false);
             m_AlreadyObj.SetActive(true);
@@ -276,7 +276,7 @@ public class CulItem : BaseUItem
         }
         // Cost is BaseCost + AddCost * level, e.g. 100 + 20 * 3 = 160. It is red when above
         // current Mojing.
-        if ((ProductCulData.BaseCost + (ProductCulData.AddCost * CurLevel)) > Singleton<GamePlayManager>.Instance.Mojing)
+        if ((ulong)(ProductCulData.BaseCost + (ProductCulData.AddCost * CurLevel)) > Singleton<GamePlayManager>.Instance.Mojing)
         {
             m_ValueText.text = string.Format("<color=#DC143C>{0}</color>", GameGlobalManager.NumUnit(ProductCulData.BaseCost + (ProductCulData.AddCost * CurLevel), true));
         }
@@ -343,7 +343,7 @@ public class CulItem : BaseUItem
 
         if (BattleCulData.CostType == CostEnum.Gold)
         {
-            if (BattleCulData.BaseCost + (BattleCulData.AddCost * CurLevel) > Singleton<GamePlayManager>.Instance.Gold)
+            if ((ulong)(BattleCulData.BaseCost + (BattleCulData.AddCost * CurLevel)) > Singleton<GamePlayManager>.Instance.Gold)
             {
                 m_ValueText.text = string.Format("<color=#DC143C>{0}</color>", GameGlobalManager.NumUnit(BattleCulData.BaseCost + (BattleCulData.AddCost * CurLevel), true));
             }
@@ -354,7 +354,7 @@ public class CulItem : BaseUItem
         }
         else if (BattleCulData.CostType == CostEnum.Mojing)
         {
-            if ((BattleCulData.BaseCost + (BattleCulData.AddCost * CurLevel)) > Singleton<GamePlayManager>.Instance.Mojing)
+            if ((ulong)(BattleCulData.BaseCost + (BattleCulData.AddCost * CurLevel)) > Singleton<GamePlayManager>.Instance.Mojing)
             {
                 m_ValueText.text = string.Format("<color=#DC143C>{0}</color>", GameGlobalManager.NumUnit(BattleCulData.BaseCost + (BattleCulData.AddCost * CurLevel), true));
             }

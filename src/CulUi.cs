@@ -251,7 +251,7 @@ public class CulUi : Window
     {
         // Cost grows linearly with level: an UpGold of 100 at level 5 costs 500. Character.Up is
         // expected to take the gold, since it is not deducted here.
-        var cost = (ulong)character.Data.UpGold * (ulong)character.m_CurLevel;
+        var cost = (ulong)character.Data.UpGold * (ulong)character.Level;
         if (GamePlayManager.Instance.Gold < cost)
         {
             GameGlobalManager.OpenHint(LanguageManager.Instance.GetWordById(48));
@@ -261,7 +261,7 @@ public class CulUi : Window
         if (character.Data.Id == 40)
         {
             // Only character id 40 reports its new level to the quest or condition system.
-            GameMessage.ReviceMsg(CondEnum.UPA, (int)character.m_CurLevel);
+            GameMessage.ReviceMsg(CondEnum.UPA, (int)character.Level);
         }
         // Every item is refreshed, because gold spent here changes which other items the player
         // can afford.

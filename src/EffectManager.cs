@@ -172,7 +172,7 @@ public class EffectManager : Singleton<EffectManager>
 
         if (effetNode.m_Scale != 1.0f)
         {
-            effectOffLineData.ChangeEffectSize(Vector3.one * effetNode.m_Scale);
+            effectOffLineData.ChangeEffectSize(Vector3.one * effetNode.m_Scale, 0);
         }
 
         // One-shot timer set to the table's Time; it carries the id and node so the release can

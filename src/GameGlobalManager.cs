@@ -198,7 +198,7 @@ public class GameGlobalManager : Singleton<GameGlobalManager>
     #endregion
 
     #region ---------------通用确认弹框---------------
-    public static void OpenCommonConfirem(string title, string content, UnityAction confirmCallBack, UnityAction cancleCallBack, string confirmText = "", string cancleText = "")
+    public static void OpenCommonConfirem(string title, string content, UnityAction confirmCallBack = null, UnityAction cancleCallBack = null, string confirmText = "", string cancleText = "")
     {
         MonoSingleton<GameStart>.Instance.StartCoroutine(WaitForOpenCommonConfirm( title,  content,  confirmCallBack,  cancleCallBack,  confirmText,  cancleText));
     }

@@ -53,8 +53,8 @@ public class GameStart : MonoSingleton<GameStart>
         // after detection.
         Singleton<GamePlayManager>.Instance.DeleteTop();
         Singleton<GamePlayManager>.Instance.IsCheat = true;
-        GameGlobalManager.OpenCommonConfirem(Singleton<LanguageManager>.Instance.GetWordById<int>(344),
-           Singleton<LanguageManager>.Instance.GetWordById<int>(346),
+        GameGlobalManager.OpenCommonConfirem(Singleton<LanguageManager>.Instance.GetWordById(344),
+           Singleton<LanguageManager>.Instance.GetWordById(346),
            delegate ()
            {
                Application.Quit();

@@ -159,7 +159,7 @@ public class MonsterBehavior : MonoBehaviour
         // Example: attack 100 with AddHurmProb 0.2 gives 120. A +10 percent bonus makes 132, the
         // shop buff ×1.5 makes 198 and attack-up ×1.2 makes 237.6. A crit with GetCritHurm 0.5 and
         // +20 percent crit damage multiplies by 1.8, giving 427.68.
-        decimal val = character.CurAttack + character.CurAttack * (decimal)character.AddHurmProb();
+        decimal val = character.Atk + character.Atk * (decimal)character.AddHurmProb();
         val *= (decimal)(1 + (Singleton<GamePlayManager>.Instance.GetBattleCulVal(BattleCulEnum.Culhurm) + Singleton<GamePlayManager>.Instance.GetBattleCulVal(BattleCulEnum.BallCom)) / 100);
         if (Singleton<GamePlayManager>.Instance.ShopAddAtkTime > 0)
         {
