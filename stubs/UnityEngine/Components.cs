@@ -70,7 +70,6 @@ namespace UnityEngine
         Dictionary<string, object> properties = new Dictionary<string, object>();
 
         public Material(Shader shader) { this.shader = shader; name = shader?.name; }
-        public Material(Material source) { shader = source.shader; name = source.name; Copy(source); }
 
         public Shader shader { get; set; }
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
@@ -164,7 +163,6 @@ namespace UnityEngine
         internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
         public byte[] bytes => (byte[])data.Clone();
         public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
-        public override string ToString() => text;
     }
 
     // No sound is made; the source keeps its play state for the clip's length (blank clips: no time).

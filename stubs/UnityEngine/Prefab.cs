@@ -75,7 +75,7 @@ namespace UnityEngine
                 var assemblies = AppDomain.CurrentDomain.GetAssemblies()
                     .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == engine.GetName().Name)).Append(engine);
                 foreach (Assembly a in assemblies)
-                    foreach (Type t in a.GetTypes())
+                    foreach (Type t in Types(a))
                         if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
                         {
                             componentTypes.TryAdd(t.Name, t);
@@ -83,6 +83,12 @@ namespace UnityEngine
                         }
             }
             return componentTypes.TryGetValue(name, out Type type) ? type : null;
+        }
+
+        static Type[] Types(Assembly a)
+        {
+            try { return a.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
         }
 
         // A script's public or [SerializeField] field; an engine component's serialized field
