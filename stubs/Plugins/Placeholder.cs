@@ -1,2 +1,0 @@
-// Stand-ins for the engine plug-ins: written under the issue for the library stand-ins.
-namespace DG.Tweening { }
