@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// MonoBehaviour 单件. Instance is the component whose Awake ran last; when there is none, the
-/// one found in the scene, else one created on a new object kept across scene loads.
+/// MonoBehaviour 单件. Instance is the component whose Awake ran last; when there is none, one
+/// created on a new object kept across scene loads.
 /// </summary>
 public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
 {
@@ -14,13 +14,9 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
         {
             if (m_Instance == null)
             {
-                m_Instance = FindObjectOfType<T>();
-                if (m_Instance == null)
-                {
-                    GameObject obj = new GameObject(typeof(T).Name);
-                    DontDestroyOnLoad(obj);
-                    m_Instance = obj.AddComponent<T>();
-                }
+                GameObject obj = new GameObject(typeof(T).Name);
+                DontDestroyOnLoad(obj);
+                m_Instance = obj.AddComponent<T>();
             }
             return m_Instance;
         }
