@@ -64,3 +64,30 @@ public class CharacterIlluBase
     [XmlElement("IdList")]
     public List<int> IdList { get; set; }
 }
+
+/// <summary>
+/// Monster codex row of IlluData, keyed there by MonsterID.
+/// </summary>
+[System.Serializable]
+[ProtoContract]
+public class MonsterIlluBase
+{
+    [ProtoMember(1)]
+    [XmlAttribute("ID")]
+    public int Id { get; set; }
+
+    [ProtoMember(2)]
+    [XmlAttribute("MonsterID")]
+    public int MonsterID { get; set; }
+
+    [ProtoMember(3)]
+    [XmlAttribute("MonsterType")]
+    public MonsterEnum MonsterType { get; set; }
+
+    /// <summary>
+    /// Gold paid per 100 kills of a normal monster, or per 10 of a boss.
+    /// </summary>
+    [ProtoMember(4)]
+    [XmlAttribute("Award")]
+    public int Award { get; set; }
+}
