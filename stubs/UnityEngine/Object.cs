@@ -40,6 +40,10 @@ namespace UnityEngine
             if (Alive(go)) go.transform.root.gameObject.keepOnLoad = true;
         }
 
+        // The first active component of the type in the scene.
+        public static T FindObjectOfType<T>() where T : Object =>
+            Runtime.live.OfType<T>().FirstOrDefault(c => !c.destroyed && ((Component)(Object)c).gameObject.activeInHierarchy);
+
         public static T Instantiate<T>(T original) where T : Object => (T)Clone.Instantiate(original, null, false, true);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
