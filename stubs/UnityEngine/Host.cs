@@ -172,9 +172,10 @@ namespace UnityEngine
             var parts = new List<string>();
             if (path != null)
             {
-                foreach (Component c in g.components.Where(c => !(c is Behaviour b) || b.enabled))
+                foreach (Component c in g.components)
                 {
-                    if (c is Button button) parts.Add(button.IsInteractable() ? "button" : "button(off)");
+                    if (c is Button button) parts.Add(button.enabled && button.IsInteractable() ? "button" : "button(off)");
+                    else if (c is Behaviour b && !b.enabled) continue;
                     else if (c is Toggle toggle) parts.Add(toggle.isOn ? "toggle on" : "toggle off");
                     else if (c is Text text) parts.Add("text \"" + text.text.Replace("\n", "\\n") + "\"");
                     else if (c is Image image && image.fillAmount < 1f) parts.Add("fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
