@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+[CollectionDefinition("Tables", DisableParallelization = true)]
+public class TablesCollection
+{
+}
+
+/// <summary>
+/// The tables as the game reads them: exported from Assets/GameData/Data/Xml by the build, loaded
+/// through ConfigManager.
+/// </summary>
+[Collection("Tables")]
+public class TableTests
+{
+    const string Dir = "Assets/GameData/Data/ProtobufData/";
+
+    static T Load<T>() where T : ExcelBase
+    {
+        return Singleton<ConfigManager>.Instance.LoadBinary<T>(Dir + typeof(T).Name + ".bytes");
+    }
+
+    [Fact]
+    public void EveryTableLoadsFromItsXmlAndFindsItsRows()
+    {
+        ConfigManager config = Singleton<ConfigManager>.Instance;
+        config.Clear();
+        Assert.NotNull(Load<MapData>().GetSetByName("Main"));
+        Assert.NotNull(Load<PlayerData>().FindPlayerLevelBase(0));
+        Assert.NotNull(Load<TaskData>());
+        Assert.NotNull(Load<CharacterData>().FindCharacter(1));
+        Assert.NotNull(Load<CulData>().FindBattle(11));
+        Assert.NotNull(Load<LevelData>().FindLevel(1));
+        Assert.NotNull(Load<MonsterData>().FindMonster(1));
+        Assert.NotNull(Load<ArchieveData>().FindArchieve(1));
+        Assert.NotNull(Load<ShopData>().FindShopById(13));
+        Assert.NotNull(Load<EffectData>().FindEffectPropByID(EffectEnum.Effect_Freeze));
+        Assert.NotNull(Load<IlluData>().FindMonsterIll(1));
+        Assert.Equal(7, Load<ElfData>().ElfList.Count);
+        Assert.NotNull(Load<TalkData>().FindTalkById(1));
+        Assert.NotNull(Load<GuideData>().FindeGuideById(1));
+        Assert.NotNull(Load<TextData>().FindTextBaseById(1));
+
+        // GamePlayManager loads the same paths again after GameGlobalManager: the kept table returns.
+        Assert.Same(config.FindDataByName<PlayerData>(Dir + "PlayerData.bytes"), Load<PlayerData>());
+        // Nothing loads AttributeAdditionData by path; Character reads it by its class.
+        Assert.NotEmpty(config.GetDataByClassName<AttributeAdditionData>().list);
+    }
+
+    [Fact]
+    public void WordIsFoundByIdAndByItsContent()
+    {
+        Singleton<ConfigManager>.Instance.Clear();
+        LanguageManager language = Singleton<LanguageManager>.Instance;
+        language.Init();
+        language.CurrentLanguage = LanguageEnum.ENGLISH;
+
+        Assert.Equal("+{0} gold", language.GetWordById(4));
+        // The content is hashed in its escaped form: this one holds "<", ">" and quotes.
+        string content = "年轻的魔王你好，我是<color=#FF00FF>大魔王杰克</color>，我给刚进入这个世界的你留下了许多宝藏，你可以在战斗中使用我的科技，也可以通过“魔王功绩”解锁我给你准备的新伙伴和新科技，另外30级之后可以解锁一个解放双手的神奇科技！";
+        Assert.StartsWith("Hello, young Demon King. I am <color=#FF00FF>", language.GetWordByContent(content));
+        Assert.Equal("Triple gold for {0} min", language.GetWordByContent("金币翻倍{0}分钟"));
+        Assert.Equal("no such text", language.GetWordByContent("no such text"));
+        language.CurrentLanguage = LanguageEnum.CHINESE;
+        Assert.Equal("+{0}金币", language.GetWordById(4));
+        Assert.Equal(0xCBF43926u, Crc32.GetCrc32("123456789"));
+    }
+
+    [Fact]
+    public void StagesFollowTheirChapterAndNameTheirMonsters()
+    {
+        Singleton<ConfigManager>.Instance.Clear();
+        LevelData levels = Load<LevelData>();
+        MonsterData monsters = Load<MonsterData>();
+        IlluData codex = Load<IlluData>();
+        for (int i = 0; i < levels.LevelList.Count; i++)
+        {
+            // BattleManager moves to the next chapter by position: ID n stands at index n - 1.
+            LevelBase chapter = levels.LevelList[i];
+            Assert.Equal(i + 1, chapter.ID);
+            for (int k = 0; k < chapter.LevelContentList.Count; k++)
+            {
+                LevelContent stage = chapter.LevelContentList[k];
+                Assert.Equal(50 * (chapter.ID - 1) + k + 1, stage.Level);
+                Assert.InRange(stage.MonsterList.Count, 1, 3);
+                foreach (int id in stage.MonsterList)
+                {
+                    Assert.NotNull(monsters.FindMonster(id));
+                    // ArchieveUi reads the codex row of every monster killed.
+                    Assert.NotNull(codex.FindMonsterIll(id));
+                }
+            }
+        }
+        Assert.Equal(new List<int> { 1, 2 }, levels.FindLevel(1).LevelContentList[1].MonsterList);
+    }
+
+    [Fact]
+    public void PlayerLevelsAreFoundByLevelAndCoverEveryLevel()
+    {
+        Singleton<ConfigManager>.Instance.Clear();
+        PlayerData player = Load<PlayerData>();
+        List<PlayerLevelBase> list = player.PlayerLevelList;
+        // LevelUp takes the top level from the last row, and production reads the row of the
+        // current level (0 included) without a null check.
+        for (int level = 0; level <= list[list.Count - 1].Level; level++)
+        {
+            Assert.Equal(level, player.FindPlayerLevelBase(level).Level);
+        }
+        Assert.Null(player.FindPlayerLevelBase(list[list.Count - 1].Level + 1));
+        // Merging and the saved positional lists take character id n at index n - 1.
+        List<CharacterBase> characters = Load<CharacterData>().CharacterList;
+        Assert.Equal(Enumerable.Range(1, characters.Count), characters.Select(it => it.Id));
+        foreach (PlayerLevelBase row in list)
+        {
+            Assert.InRange(row.MonsterProductPro.Count, 1, characters.Count);
+        }
+    }
+
+    [Fact]
+    public void EverySenderNameReachesItsConditionHandler()
+    {
+        var got = new List<string>();
+        Action composite = () => got.Add("Composite");
+        Action launch = () => got.Add("Launch");
+        Action showAd = () => got.Add("ShowAd");
+        Action clickElf = () => got.Add("ClickElf");
+        Action<int> onlineTime = v => got.Add("OnlineTime" + v);
+        Action<int> mowangLevel = v => got.Add("MowangLevel" + v);
+        Action<int> battleLevel = v => got.Add("BattleLevel" + v);
+        Action<int> gameTime = v => got.Add("GameTime" + v);
+        Action<decimal> consumeMojing = v => got.Add("ConsumeMojing" + v);
+        Action<decimal> awardGold = v => got.Add("AwardGold" + v);
+        GameMessage.CompositeHandler += composite;
+        GameMessage.LaunchHandler += launch;
+        GameMessage.ShowAdHandler += showAd;
+        GameMessage.ClickElfHandler += clickElf;
+        GameMessage.OnlineTimeHandler += onlineTime;
+        GameMessage.MowangLevelHandler += mowangLevel;
+        GameMessage.BattleLevelHandler += battleLevel;
+        GameMessage.GameTimeHandler += gameTime;
+        GameMessage.ConsumeMojingHandler += consumeMojing;
+        GameMessage.AwardGoldHandler += awardGold;
+        try
+        {
+            // Each sender's name, with the parameter type its call boxes.
+            GameMessage.ReviceMsg(CondEnum.LevelUp);
+            GameMessage.ReviceMsg(CondEnum.AuCompoSucCount);
+            GameMessage.ReviceMsg(CondEnum.Shoot);
+            GameMessage.ReviceMsg(CondEnum.WatchAd_Time);
+            GameMessage.ReviceMsg(CondEnum.AuShowAd);
+            GameMessage.ReviceMsg(CondEnum.CompCount);
+            GameMessage.ReviceMsg(CondEnum.Battle_Elf_Click);
+            GameMessage.ReviceMsg(CondEnum.TimeOnline, 30);
+            GameMessage.ReviceMsg(CondEnum.MagicLevel, 2);
+            GameMessage.ReviceMsg(CondEnum.CompleteChapter, 3);
+            GameMessage.ReviceMsg(CondEnum.CostTime, 3600);
+            GameMessage.ReviceMsg(CondEnum.AuFgTime, 60);
+            GameMessage.ReviceMsg(CondEnum.Mojing, 5m);
+            GameMessage.ReviceMsg(CondEnum.Gold, 7m);
+        }
+        finally
+        {
+            GameMessage.CompositeHandler -= composite;
+            GameMessage.LaunchHandler -= launch;
+            GameMessage.ShowAdHandler -= showAd;
+            GameMessage.ClickElfHandler -= clickElf;
+            GameMessage.OnlineTimeHandler -= onlineTime;
+            GameMessage.MowangLevelHandler -= mowangLevel;
+            GameMessage.BattleLevelHandler -= battleLevel;
+            GameMessage.GameTimeHandler -= gameTime;
+            GameMessage.ConsumeMojingHandler -= consumeMojing;
+            GameMessage.AwardGoldHandler -= awardGold;
+        }
+        Assert.Equal(new[] { "Composite", "Composite", "Launch", "ShowAd", "ShowAd", "ShowAd", "ClickElf",
+            "OnlineTime30", "MowangLevel2", "BattleLevel3", "GameTime3600", "GameTime60", "ConsumeMojing5", "AwardGold7" }, got);
+    }
+}
