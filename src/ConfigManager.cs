@@ -10,7 +10,7 @@ public class ConfigManager : Singleton<ConfigManager>
     /// <summary>
     /// Folder of the exported tables; a table's file is its class name + ".bytes".
     /// </summary>
-    public const string BinaryPath = "Assets/GameData/Data/ProtobufData/";
+    private const string BinaryPath = "Assets/GameData/Data/ProtobufData/";
 
     protected Dictionary<string, ExcelBase> m_AllExcelData = new Dictionary<string, ExcelBase>();
 
