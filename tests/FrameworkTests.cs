@@ -8,7 +8,7 @@ using Xunit;
 /// The pool and hot-patch rules. The singletons live for the whole process, so the framework's
 /// test classes share one collection and run one at a time.
 /// </summary>
-[Collection("Framework")]
+[Collection("InProcess")]
 public class FrameworkTests
 {
     const string HintPath = "Assets/GameData/Prefabs/UGUI/Item/HintItem.prefab";

@@ -9,7 +9,7 @@ using Xunit;
 /// The save file and the achievements, through GamePlayManager as the start button runs it. The
 /// game's singletons live for the whole process, so these tests run one at a time.
 /// </summary>
-[Collection("Game")]
+[Collection("InProcess")]
 public class GameLogicTests
 {
     /// <summary>

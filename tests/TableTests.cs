@@ -12,7 +12,7 @@ public class TablesCollection
 /// The tables as the game reads them: exported from Assets/GameData/Data/Xml by the build, loaded
 /// through ConfigManager.
 /// </summary>
-[Collection("Tables")]
+[Collection("InProcess")]
 public class TableTests
 {
     const string Dir = "Assets/GameData/Data/ProtobufData/";

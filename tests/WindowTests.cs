@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// The window rules, on a UI hierarchy built as the boot prefab holds it.
 /// </summary>
-[Collection("Framework")]
+[Collection("InProcess")]
 public class WindowTests
 {
     /// <summary>
