@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -21,8 +20,7 @@ public class Window
     /// </summary>
     public System.Action CloseCallBack { get; set; }
 
-    protected List<Button> m_AllButton = new List<Button>();
-    protected List<Toggle> m_AllToggle = new List<Toggle>();
+    private ControlListeners m_Listeners = new ControlListeners();
 
     public virtual void Awake(params object[] paralist)
     {
@@ -41,55 +39,21 @@ public class Window
     /// </summary>
     public virtual void OnClose()
     {
-        foreach (Button btn in m_AllButton)
-        {
-            btn.onClick.RemoveAllListeners();
-        }
-        foreach (Toggle toggle in m_AllToggle)
-        {
-            toggle.onValueChanged.RemoveAllListeners();
-        }
-        m_AllButton.Clear();
-        m_AllToggle.Clear();
+        m_Listeners.Clear();
     }
 
-    /// <summary>
-    /// Makes action the button's only click listener.
-    /// </summary>
     public void AddButtonClickListener(Button btn, UnityAction action)
     {
-        btn.onClick.RemoveAllListeners();
-        btn.onClick.AddListener(action);
-        if (!m_AllButton.Contains(btn))
-        {
-            m_AllButton.Add(btn);
-        }
+        m_Listeners.AddButton(btn, action);
     }
 
-    /// <summary>
-    /// Makes action the toggle's only change listener.
-    /// </summary>
     public void AddToggleClickListener(Toggle toggle, UnityAction<bool> action)
     {
-        toggle.onValueChanged.RemoveAllListeners();
-        toggle.onValueChanged.AddListener(action);
-        if (!m_AllToggle.Contains(toggle))
-        {
-            m_AllToggle.Add(toggle);
-        }
+        m_Listeners.AddToggle(toggle, action);
     }
 
-    /// <summary>
-    /// Shows the sprite at path on image; false when there is none.
-    /// </summary>
     public bool ChangeImageSprite(string path, Image image)
     {
-        Sprite sprite = Singleton<ResourceManager>.Instance.LoadResource<Sprite>(path);
-        if (sprite == null)
-        {
-            return false;
-        }
-        image.sprite = sprite;
-        return true;
+        return ControlListeners.ChangeImageSprite(path, image);
     }
 }
