@@ -176,6 +176,9 @@ namespace UnityEngine
         // One frame of the player loop.
         internal static void Frame()
         {
+            // Input that the host sent between frames was handled, in Unity, inside a frame whose
+            // end carries out its Destroy calls before the next frame's scripts run.
+            FlushDestroys();
             inFrame = true;
             pastEndOfFrame = false;
             Input.BeginFrame();
