@@ -2346,9 +2346,9 @@ public class GamePlayManager : Singleton<GamePlayManager>
                 mojing += playerLevelBase.MagicMirror;
             }
             Level++;
-            // The requirement comes from the new level's entry, clamped to the top level. At the
-            // cap MaxExp repeats the last requirement.
-            var maxExpLv = Level;
+            // The requirement comes from the next level's entry, as LoadData sets it, clamped to
+            // the top level. At the cap MaxExp repeats the last requirement.
+            var maxExpLv = Level + 1;
             if (maxExpLv > maxLv)
             {
                 maxExpLv = maxLv;
