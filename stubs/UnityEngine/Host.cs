@@ -89,7 +89,7 @@ namespace UnityEngine
         }
 
         // Presses and releases the pointer on the topmost active object whose path ends with the
-        // given name or "a/b" path, as the event system does, then runs a frame. False when there
+        // given name or "a/b" path (a part may be "Name[n]", below), as the event system does, then runs a frame. False when there
         // is no such object with a pointer handler, or its control is not interactable.
         public static bool Click(string nameOrPath)
         {
@@ -120,12 +120,24 @@ namespace UnityEngine
             yield return g;
         }
 
+        // A part "Name[n]" names the n-th active sibling so named, counted from 1 in the order that
+        // Show lists them (list items share one name).
         static bool Matches(GameObject g, string[] parts)
         {
             Transform t = g.transformValue;
             for (int i = parts.Length - 1; i >= 0; i--, t = t.parentValue)
-                if (t is null || t.name != parts[i]) return false;
+                if (t is null || !Matches(t, parts[i])) return false;
             return true;
+        }
+
+        static bool Matches(Transform t, string part)
+        {
+            int open = part.LastIndexOf('[');
+            if (!part.EndsWith("]") || open < 0 || !int.TryParse(part[(open + 1)..^1], out int n)) return t.name == part;
+            string name = part[..open];
+            if (t.name != name || t.parentValue is null) return false;
+            var same = t.parentValue.children.Where(c => c.name == name && c.gameObject.activeSelfValue).ToList();
+            return n >= 1 && n <= same.Count && same[n - 1] == t;
         }
 
         // The object that takes an event: the target or the nearest parent with an enabled handler.

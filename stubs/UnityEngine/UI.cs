@@ -105,10 +105,13 @@ namespace UnityEngine.UI
     {
         public class ToggleEvent : UnityEvent<bool> { }
         bool m_IsOn;
+        ToggleGroup m_Group;
         ToggleEvent m_OnValueChanged = new ToggleEvent();
 
         public ToggleEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        // Setting a new value tells the listeners, as in Unity.
+        public ToggleGroup group { get => m_Group; set => m_Group = value; }
+        // Setting a new value tells the listeners, as in Unity; in a group, turning on turns the
+        // others off first, and the last one on stays on unless the group allows switching off.
         public bool isOn
         {
             get => m_IsOn;
@@ -116,13 +119,31 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                m_OnValueChanged.Invoke(value);
+                if (m_Group != null && m_Group.isActiveAndEnabled && IsActive() && (m_IsOn || !m_Group.allowSwitchOff && !m_Group.AnyTogglesOn()))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this);
+                }
+                m_OnValueChanged.Invoke(m_IsOn);
             }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && IsInteractable()) isOn = !isOn;
+        }
+    }
+
+    // The active toggles that name it as their group.
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff { get; set; }
+
+        IEnumerable<Toggle> Toggles() => System.Linq.Enumerable.Where(transform.root.GetComponentsInChildren<Toggle>(), t => t.group == this && t.IsActive());
+        public bool AnyTogglesOn() => System.Linq.Enumerable.Any(Toggles(), t => t.isOn);
+        public void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle t in System.Linq.Enumerable.ToArray(Toggles())) if (t != toggle) t.isOn = false;
         }
     }
 
