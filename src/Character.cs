@@ -189,7 +189,9 @@ public class Character
         }
         Singleton<GamePlayManager>.Instance.AddMojing((ulong)(Data.LevelUpAward + value), false);
         
+        Singleton<GamePlayManager>.Instance.ReduceGold((ulong)Data.UpGold * (ulong)Level);
         Level++;
+        Atk = (int)(Data.Attack * (ulong)Level) / 10;
         // Adding and then removing the same id leaves the list length unchanged.
         Singleton<GamePlayManager>.Instance.CurAllCharacter.Add(Data.Id);
         Singleton<GamePlayManager>.Instance.CurAllCharacter.Remove(Data.Id);

@@ -1,0 +1,150 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// The shop and the upgrades window, played through the Player from a new game's main screen.
+/// </summary>
+public class ShopCulPlayTests
+{
+    static readonly string[] ToMainScreen = { "wait 10", "click StartBtn", "wait 3", "click TalkUi/BackBtn", "wait 10" };
+
+    static string[] Shows(string output) => output.Split("> show").Skip(1).ToArray();
+
+    // The lines of the n-th listed shop item (from 1).
+    static string Item(string show, int n) => show.Split("ShopItem(Clone)/NameTex")[n];
+
+    static int Crystals(string show) => int.Parse(Regex.Match(show, "CulUi/MojingText text \"(\\d+)\"").Groups[1].Value);
+
+    [Fact]
+    public void ShopSellsBoostsForCrystalsOrAnAdAndTheNoAdPeriodSkipsTheAd()
+    {
+        string output = new PlayerRun().Play(ToMainScreen.Concat(new[]
+        {
+            "click ShopBtn", "wait 1",
+            "click ShopItem(Clone)[4]/ShowBtn", "show",
+            "click ShopItem(Clone)[1]/ShowBtn", "show", "wait 1", "show",
+            "click ShopItem(Clone)[1]/ShowBtn", "show",
+            "addmojing 200", "click ShopItem(Clone)[2]/ShowBtn", "click ShopItem(Clone)[9]/ShowBtn", "wait 1",
+            "click ShopItem(Clone)[3]/ShowBtn", "show", "wait 1", "show",
+        }).ToArray());
+
+        string[] shows = Shows(output);
+        // Too few crystals: a hint, nothing paid, the item still ready.
+        Assert.Contains("HintItem(Clone)/ContentTex text \"Not enough crystals.\"", shows[0]);
+        Assert.Contains("ShopUi/MojingText text \"0\"", shows[0]);
+        Assert.Contains("JinDuTex text \"Ready\"", Item(shows[0], 4));
+        // Through the ad: WaitUi while it plays, then the boost runs and the item cools down.
+        Assert.Contains("WaitUi/WaitText", shows[1]);
+        Assert.DoesNotContain("WaitUi", shows[2]);
+        Assert.Matches("Time left: 29\\ds", Item(shows[2], 1));
+        Assert.Matches("Cooling down: 59\\ds", Item(shows[2], 1));
+        Assert.Contains("\"Cooling down. Come back later.\"", shows[3]);
+        // For crystals (20, then 100 for the no-ad period); after it the ad item grants with no ad.
+        Assert.Matches("Time left: 29\\ds", Item(shows[5], 2));
+        Assert.Contains("ShopUi/MojingText text \"80\"", shows[5]);
+        Assert.DoesNotContain("WaitUi", shows[4]);
+        Assert.Matches("Time left: 29\\ds", Item(shows[5], 3));
+        Assert.Single(Regex.Matches(output, "ShowRewardVideoAd"));
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void UpgradesPayTheirCostRaiseTheValueAndStopAtTheTopLevel()
+    {
+        string output = new PlayerRun().Play(ToMainScreen.Concat(new[]
+        {
+            "click ProductBtn", "wait 2", "click ProductBtn", "wait 2", "click ProductBtn", "wait 12", "click ProductBtn", "wait 3",
+            "level 30", "click YanjiuBtn", "wait 1", "show",
+            "click CulCharacterItem(Clone)/UpBtn", "wait 1", "show",
+            "click BattleTog", "click CulItem(Clone)[11]/UpBtn", "show",
+            "addmojing 600", "addgold 500", "click CulItem(Clone)[1]/UpBtn", "show",
+            "click ProductTog", "click CulItem(Clone)[1]/UpBtn", "show",
+        }).Concat(Enumerable.Repeat("click CulItem(Clone)[1]/UpBtn", 10)).Append("show").ToArray());
+
+        string[] shows = Shows(output);
+        // A character: four of it on the field and its gold cost; the level and attack rise.
+        Assert.Contains("CulCharacterItem(Clone)/DesTex text \"Level: 1/10\"", shows[0]);
+        Assert.Contains("CulCharacterItem(Clone)/ContentTex text \"Attack: 10  Durability: 3\"", shows[0]);
+        Assert.Contains("CulUi/GoldText text \"100\"", shows[0]);
+        Assert.Contains("CulCharacterItem(Clone)/DesTex text \"Level: 2/10\"", shows[1]);
+        Assert.Contains("CulCharacterItem(Clone)/ContentTex text \"Attack: 20  Durability: 3\"", shows[1]);
+        Assert.Contains("CulCharacterItem(Clone)/UpBtn/ValueText text \"40\"", shows[1]);
+        Assert.Contains("CulUi/GoldText text \"80\"", shows[1]);
+        // Too few crystals for the experience potion: a hint, its cost red, nothing paid.
+        int crystals = Crystals(shows[1]);
+        Assert.Contains("\"Not enough crystals.\"", shows[2]);
+        Assert.Contains("UpBtn/ValueText text \"<color=#DC143C>500</color>\"", shows[2]);
+        Assert.Equal(crystals, Crystals(shows[2]));
+        // A battle row paid in gold.
+        Assert.Contains("CulUi/GoldText text \"480\"", shows[3]);
+        Assert.Contains("CulItem(Clone)/ContentTex text \"Damage +5%\"", shows[3]);
+        // A production row paid in crystals, up to its top level; the tenth more click finds no button.
+        Assert.Contains("CulItem(Clone)/ContentTex text \"Castle capacity: 7\"", shows[4]);
+        Assert.Equal(crystals + 600 - 10, Crystals(shows[4]));
+        Assert.Contains("CulItem(Clone)/ContentTex text \"Castle capacity: 16\"", shows[5]);
+        Assert.Contains("CulItem(Clone)/AlreadyObj", shows[5]);
+        Assert.Equal(crystals + 600 - 550, Crystals(shows[5]));
+        Assert.Contains("player: nothing to click at CulItem(Clone)[1]/UpBtn", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+}
+
+/// <summary>
+/// The rules the shop and the upgrades rest on, through GamePlayManager on a new game.
+/// </summary>
+[Collection("InProcess")]
+public class ShopCulRuleTests
+{
+    static GamePlayManager NewGame()
+    {
+        Singleton<LanguageManager>.Instance.Init();
+        var game = Singleton<GamePlayManager>.Instance;
+        game.Init();
+        Singleton<ArchiveManager>.Instance.DeleteGlobalArchive();
+        Singleton<ArchiveManager>.Instance.Init();
+        game.LoadData();
+        return game;
+    }
+
+    [Fact]
+    public void UpgradeCostAndValueGrowWithTheLevelUpToItsCap()
+    {
+        var game = NewGame();
+        ProductCulData capacity = game.m_CulData.FindProduct((int)ProductCulEnum.CulProduct1);
+        int baseCapacity = game.MaxCapacity;
+        Assert.Equal((ulong)capacity.BaseCost, game.GetProductCost(capacity.Id));
+        game.ProtuctCul(capacity.Id);
+        game.ProtuctCul(capacity.Id);
+        Assert.Equal((ulong)(capacity.BaseCost + 2 * capacity.AddCost), game.GetProductCost(capacity.Id));
+        Assert.Equal(baseCapacity + 2 * (int)capacity.Value, (int)game.MaxCapacity);
+        for (int i = 0; i < capacity.UpCount; i++)
+            game.ProtuctCul(capacity.Id);
+        Assert.Equal(capacity.UpCount, game.CurProductCulDic[capacity.Id]);
+
+        BattleCulData damage = game.m_CulData.FindBattle((int)BattleCulEnum.Culhurm);
+        game.BattleCul(damage.Id);
+        Assert.Equal((ulong)(damage.BaseCost + damage.AddCost), game.GetBattleCost(damage.Id));
+        Assert.Equal(damage.Value, game.GetBattleCulVal(BattleCulEnum.Culhurm));
+        // Party night has no cap: each one adds 180 s.
+        game.BattleCul(10);
+        game.BattleCul(10);
+        Assert.Equal(360f, (float)game.PartyNightTime);
+    }
+
+    [Fact]
+    public void NoAdPeriodLastsThreeDaysAndBuyingAgainExtendsIt()
+    {
+        var game = NewGame();
+        Assert.False(game.IsNoAd());
+        game.AddNoAdTime();
+        Assert.True(game.IsNoAd());
+        DateTime end = Convert.ToDateTime((string)game.NoAdTime);
+        Assert.InRange((end - DateTime.Now).TotalHours, 71.9, 72.1);
+        game.AddNoAdTime();
+        Assert.Equal(end.AddDays(3), Convert.ToDateTime((string)game.NoAdTime));
+        game.NoAdTime = DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss");
+        Assert.False(game.IsNoAd());
+    }
+}
