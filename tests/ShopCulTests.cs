@@ -15,6 +15,8 @@ public class ShopCulPlayTests
     // The lines of the n-th listed shop item (from 1).
     static string Item(string show, int n) => show.Split("ShopItem(Clone)/NameTex")[n];
 
+    static int Award(string show) => int.Parse(Regex.Match(show, "WinPanel/AwardGoldTex text \"(\\d+)\"").Groups[1].Value);
+
     static int Crystals(string show) => int.Parse(Regex.Match(show, "CulUi/MojingText text \"(\\d+)\"").Groups[1].Value);
 
     [Fact]
@@ -28,6 +30,11 @@ public class ShopCulPlayTests
             "click ShopItem(Clone)[1]/ShowBtn", "show",
             "addmojing 200", "click ShopItem(Clone)[2]/ShowBtn", "click ShopItem(Clone)[9]/ShowBtn", "wait 1",
             "click ShopItem(Clone)[3]/ShowBtn", "show", "wait 1", "show",
+            // The battle's double-gold ad button, in the no-ad period too.
+            "click ShopUi/BackBtn", "click ProductBtn", "wait 2", "click ProductBtn", "wait 3",
+            "click BattleBtn", "wait 1", "click InvadeItem(Clone)/1Btn", "wait 5",
+            "click GoBtn", "wait 1", "click GoBtn", "wait 5", "click GoBtn", "wait 1", "click GoBtn", "wait 5",
+            "click GoBtn", "wait 2", "click GoBtn", "wait 5", "show", "click AdBtn", "show",
         }).ToArray());
 
         string[] shows = Shows(output);
@@ -46,6 +53,8 @@ public class ShopCulPlayTests
         Assert.Contains("ShopUi/MojingText text \"80\"", shows[5]);
         Assert.DoesNotContain("WaitUi", shows[4]);
         Assert.Matches("Time left: 29\\ds", Item(shows[5], 3));
+        Assert.Equal(2 * Award(shows[6]), Award(shows[7]));
+        Assert.DoesNotContain("WaitUi", shows[7]);
         Assert.Single(Regex.Matches(output, "ShowRewardVideoAd"));
         Assert.DoesNotContain("Exception", output);
     }
