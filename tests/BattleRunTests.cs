@@ -1,25 +1,19 @@
-using System.Linq;
 using Xunit;
 
 public class BattleRunTests
 {
-    static readonly string[] ToStage1 =
-    {
-        "wait 10", "click StartBtn", "wait 3", "click TalkUi/BackBtn", "wait 10",
-    };
-
-    static readonly string[] ChooseStage1 = { "click BattleBtn", "wait 1", "click InvadeItem(Clone)/1Btn", "wait 5" };
-
+    // Each holds several typed lines.
+    const string ToMain = "wait 10\nclick StartBtn\nwait 3\nclick TalkUi/BackBtn\nwait 10";
+    const string ChooseStage1 = "click BattleBtn\nwait 1\nclick InvadeItem(Clone)/1Btn";
     // Two taps on the launcher, then the wave's end and the fade to the next.
-    static readonly string[] Wave = { "click GoBtn", "wait 1", "click GoBtn", "wait 5" };
+    const string Wave = "click GoBtn\nwait 1\nclick GoBtn\nwait 5";
 
     [Fact]
     public void StageOneIsClearedByTwoMinionsAndLostByOne()
     {
-        string won = new PlayerRun().Play(ToStage1.Concat(new[] { "click ProductBtn", "wait 2", "click ProductBtn", "wait 3" })
-            .Concat(ChooseStage1).Append("show").Concat(Wave).Concat(Wave).Append("click GoBtn").Append("wait 2").Append("show")
-            .Append("click GoBtn").Append("wait 5").Append("show").Append("click AdBtn").Append("wait 1").Append("show")
-            .Append("click GoHomeBtn").Append("wait 5").Append("show").ToArray());
+        string won = new PlayerRun().Play(ToMain, "click ProductBtn", "wait 2", "click ProductBtn", "wait 3", ChooseStage1, "wait 5", "show",
+            Wave, Wave, "click GoBtn", "wait 2", "show", "click GoBtn", "wait 5", "show",
+            "click AdBtn", "wait 1", "show", "click GoHomeBtn", "wait 5", "show");
         string[] shows = won.Split("> show");
         Assert.Contains("BattleUi/NameText text \"Novice Village  1\"", shows[1]);
         Assert.Contains("BattleUi/ShootParent/ShootContentItem(Clone)/CountTex text \"x2\"", shows[1]);
@@ -38,12 +32,17 @@ public class BattleRunTests
         Assert.DoesNotContain("BattleUi", shows[5]);
         Assert.DoesNotContain("Exception", won);
 
-        // One minion's three hits clear the first two waves but not the hero.
-        string lost = new PlayerRun().Play(ToStage1.Concat(new[] { "click ProductBtn", "wait 3" }).Concat(ChooseStage1)
-            .Concat(new[] { "click GoBtn", "wait 5", "click GoBtn", "wait 5", "click GoBtn", "wait 6", "show" }).ToArray());
-        Assert.Contains("WinPanel/Title text \"Defeat\"", lost);
-        Assert.Contains("WinPanel/AwardGoldTex text \"35\"", lost);
-        Assert.Contains("scene Monster3(Clone)", lost);
+        // One minion's three hits clear the first two waves but not the hero; then, kept out of
+        // battle in the research window, it leaves no one to fight.
+        string lost = new PlayerRun().Play(ToMain, "click ProductBtn", "wait 3", ChooseStage1, "wait 5",
+            "click GoBtn", "wait 5", "click GoBtn", "wait 5", "click GoBtn", "wait 6", "show", "click GoHomeBtn", "wait 5",
+            "click YanjiuBtn", "wait 1", "click NoBattleTog", "click CulUi/BackBtn", "wait 1", ChooseStage1, "wait 1", "show");
+        shows = lost.Split("> show");
+        Assert.Contains("WinPanel/Title text \"Defeat\"", shows[1]);
+        Assert.Contains("WinPanel/AwardGoldTex text \"35\"", shows[1]);
+        Assert.Contains("scene Monster3(Clone)", shows[1]);
+        Assert.Contains("HintItem(Clone)/ContentTex text \"No minion can fight.\"", shows[2]);
+        Assert.DoesNotContain("BattleUi", shows[2]);
         Assert.DoesNotContain("Exception", lost);
     }
 }
