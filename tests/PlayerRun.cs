@@ -1,10 +1,15 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
 
 /// <summary>
 /// Runs the Player, as a user starts the game, in a child process with its own save folder: feeds
 /// it typed lines and gives back what it printed. Runs on the same folder continue the same save.
+/// A line "#away SECONDS" is the test's own: once the lines before it have run, that much real time
+/// passes before the next (the time an app spends in the background).
 /// </summary>
 public sealed class PlayerRun
 {
@@ -23,17 +28,40 @@ public sealed class PlayerRun
         start.Environment["LANG"] = "en_US.UTF-8";
         using Process player = Process.Start(start);
         var error = player.StandardError.ReadToEndAsync();
-        var output = player.StandardOutput.ReadToEndAsync();
+        var output = new StringBuilder();
+        player.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+        player.BeginOutputReadLine();
+        int sent = 0;
         foreach (string line in lines)
         {
+            if (line.StartsWith("#away "))
+            {
+                // The Player echoes each line it takes as "> line".
+                while (Echoed(output) < sent && !player.HasExited)
+                {
+                    Thread.Sleep(10);
+                }
+                Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line.Substring(6), System.Globalization.CultureInfo.InvariantCulture)));
+                continue;
+            }
             player.StandardInput.WriteLine(line);
+            sent += line.Split('\n').Count(it => it.Trim().Length > 0);
         }
         player.StandardInput.Close();
         if (!player.WaitForExit(120000))
         {
             player.Kill();
-            throw new TimeoutException("the Player did not end:\n" + output.Result);
+            throw new TimeoutException("the Player did not end:\n" + output);
         }
-        return output.Result + error.Result;
+        player.WaitForExit();
+        return output + error.Result;
+    }
+
+    static int Echoed(StringBuilder output)
+    {
+        lock (output)
+        {
+            return output.ToString().Split('\n').Count(it => it.StartsWith("> "));
+        }
     }
 }
