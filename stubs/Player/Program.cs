@@ -1,6 +1,6 @@
 // Stand-in for the Unity player (the host program, not rebuilt): it instantiates the boot prefab as
 // the first scene, runs frames, and takes typed lines from the keyboard or piped input:
-//   wait SECONDS | click NAME-OR-PATH | key KEYCODE | drag X1 Y1 X2 Y2 | show | pause | resume | quit
+//   wait SECONDS | click NAME-OR-PATH (a part may be Name#N, the N-th of same-named rows) | key KEYCODE | drag X1 Y1 X2 Y2 | show | pause | resume | quit
 // Any other line goes to the game's tester console, TestCommandLine.CommandLine.
 using System;
 using System.Globalization;

@@ -89,7 +89,7 @@ namespace UnityEngine
         }
 
         // Presses and releases the pointer on the topmost active object whose path ends with the
-        // given name or "a/b" path, as the event system does, then runs a frame. False when there
+        // given name or "a/b" path (a part may be "Name#N"), as the event system does, then runs a frame. False when there
         // is no such object with a pointer handler, or its control is not interactable.
         public static bool Click(string nameOrPath)
         {
@@ -124,8 +124,18 @@ namespace UnityEngine
         {
             Transform t = g.transformValue;
             for (int i = parts.Length - 1; i >= 0; i--, t = t.parentValue)
-                if (t is null || t.name != parts[i]) return false;
+                if (t is null || !NameIs(t, parts[i])) return false;
             return true;
+        }
+
+        // "Name#2" is the second active one of the siblings called Name, as show lists them (the
+        // rows of a list, which share a name).
+        static bool NameIs(Transform t, string part)
+        {
+            int hash = part.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out int n)) return t.name == part;
+            return t.name == part.Substring(0, hash) && t.parentValue is not null
+                && t.parentValue.children.Where(c => c.name == t.name && c.gameObject.activeSelfValue).ElementAtOrDefault(n - 1) == t;
         }
 
         // The object that takes an event: the target or the nearest parent with an enabled handler.

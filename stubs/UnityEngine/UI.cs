@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not the engine itself): UnityEngine.UI. Graphics keep their state
 // (nothing is drawn); buttons and toggles answer pointer events as Unity's do.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -105,10 +106,13 @@ namespace UnityEngine.UI
     {
         public class ToggleEvent : UnityEvent<bool> { }
         bool m_IsOn;
+        ToggleGroup m_Group;
         ToggleEvent m_OnValueChanged = new ToggleEvent();
 
         public ToggleEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        // Setting a new value tells the listeners, as in Unity.
+        public ToggleGroup group { get => m_Group; set => m_Group = value; }
+        // Setting a new value tells the listeners, as in Unity. In an active group, turning on
+        // first turns the others off, and the last one on stays on unless the group allows none.
         public bool isOn
         {
             get => m_IsOn;
@@ -116,13 +120,34 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                m_OnValueChanged.Invoke(value);
+                if (m_Group != null && m_Group.isActiveAndEnabled && IsActive()
+                    && (m_IsOn || !m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this);
+                }
+                m_OnValueChanged.Invoke(m_IsOn);
             }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && IsInteractable()) isOn = !isOn;
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        bool m_AllowSwitchOff;
+        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+
+        IEnumerable<Toggle> ActiveToggles() => Runtime.live.OfType<Toggle>().Where(t => !t.destroyed && t.group == this && t.IsActive());
+        public bool AnyTogglesOn() => ActiveToggles().Any(t => t.isOn);
+
+        public void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle t in ActiveToggles().ToArray())
+                if (t != toggle) t.isOn = false;
         }
     }
 
