@@ -14,7 +14,7 @@ public class ArchieveUiTests
             "wait 10", "click ProductBtn", "click OneKeyCompBtn", "click ConfirmBtn", "wait 1", "click ConfirmBtn",
             "click BattleBtn", "click 1Btn", "wait 5", "monsterdeath", "wait 3", "click BattleUi/BackBtn", "click ConfirmBtn", "wait 1",
             "click GoHomeBtn", "wait 5", "click LevelUpConfirmBtn",
-            "click ArchieveBtn", "show", "click ArchieveItem(Clone)#1/AwardBtn", "show", "click ArchieveItem(Clone)#1/AwardBtn", "show",
+            "click ArchieveBtn", "show", "click ArchieveItem(Clone)[1]/AwardBtn", "show", "click ArchieveItem(Clone)[1]/AwardBtn", "show",
             "click CharacterTog", "show", "click CharacterIllItem(Clone)/AwardBtn", "show", "click CharacterIllItem(Clone)/AwardBtn",
             "click EnemyTog", "show");
         string[] shows = output.Split("> show");

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (not the engine itself): UnityEngine.UI. Graphics keep their state
 // (nothing is drawn); buttons and toggles answer pointer events as Unity's do.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -111,8 +110,8 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public ToggleGroup group { get => m_Group; set => m_Group = value; }
-        // Setting a new value tells the listeners, as in Unity. In an active group, turning on
-        // first turns the others off, and the last one on stays on unless the group allows none.
+        // Setting a new value tells the listeners, as in Unity; in a group, turning on turns the
+        // others off first, and the last one on stays on unless the group allows switching off.
         public bool isOn
         {
             get => m_IsOn;
@@ -120,8 +119,7 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                if (m_Group != null && m_Group.isActiveAndEnabled && IsActive()
-                    && (m_IsOn || !m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                if (m_Group != null && m_Group.isActiveAndEnabled && IsActive() && (m_IsOn || !m_Group.allowSwitchOff && !m_Group.AnyTogglesOn()))
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this);
@@ -136,18 +134,16 @@ namespace UnityEngine.UI
         }
     }
 
+    // The active toggles that name it as their group.
     public class ToggleGroup : UIBehaviour
     {
-        bool m_AllowSwitchOff;
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+        public bool allowSwitchOff { get; set; }
 
-        IEnumerable<Toggle> ActiveToggles() => Runtime.live.OfType<Toggle>().Where(t => !t.destroyed && t.group == this && t.IsActive());
-        public bool AnyTogglesOn() => ActiveToggles().Any(t => t.isOn);
-
+        IEnumerable<Toggle> Toggles() => System.Linq.Enumerable.Where(transform.root.GetComponentsInChildren<Toggle>(), t => t.group == this && t.IsActive());
+        public bool AnyTogglesOn() => System.Linq.Enumerable.Any(Toggles(), t => t.isOn);
         public void NotifyToggleOn(Toggle toggle)
         {
-            foreach (Toggle t in ActiveToggles().ToArray())
-                if (t != toggle) t.isOn = false;
+            foreach (Toggle t in System.Linq.Enumerable.ToArray(Toggles())) if (t != toggle) t.isOn = false;
         }
     }
 
