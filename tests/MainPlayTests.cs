@@ -97,7 +97,7 @@ public class MergeLevelTests
 {
     static GameObject s_Boot;
 
-    static GamePlayManager NewGame()
+    internal static GamePlayManager NewGame()
     {
         s_Boot ??= EngineHost.Boot("Assets/GameData/Prefabs/GameStart.prefab");
         // Other in-process tests point the UI and the pools elsewhere; GameStart's Awake set them here.

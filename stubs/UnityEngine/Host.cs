@@ -168,7 +168,7 @@ namespace UnityEngine
         }
 
         // One line per thing on screen. Under a canvas: "ui <path from the canvas> button|toggle on|
-        // text "..."|fill 0.35"; elsewhere: "scene <name> at <x>,<y>" in screen pixels.
+        // text "..."|fill 0.35|image [alpha 0.50] at <x>,<y>"; elsewhere: "scene <name> at <x>,<y>" in screen pixels.
         public static string Show()
         {
             var lines = new StringBuilder();
@@ -191,6 +191,13 @@ namespace UnityEngine
                     else if (c is Toggle toggle) parts.Add(toggle.isOn ? "toggle on" : "toggle off");
                     else if (c is Text text) parts.Add("text \"" + text.text.Replace("\n", "\\n") + "\"");
                     else if (c is Image image && image.fillAmount < 1f) parts.Add("fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+                }
+                // A bare image (a mask, a pointing hand): its see-through alpha and where it stands.
+                if (parts.Count == 0 && g.components.OfType<Image>().FirstOrDefault(i => i.enabled) is Image bare)
+                {
+                    Vector2 p = ScreenPoint(g.transformValue);
+                    parts.Add("image" + (bare.color.a < 1f ? " alpha " + bare.color.a.ToString("0.00", CultureInfo.InvariantCulture) : "")
+                        + string.Format(CultureInfo.InvariantCulture, " at {0},{1}", Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.y)));
                 }
                 if (parts.Count > 0) lines.Append("ui ").Append(path).Append(' ').AppendLine(string.Join(" ", parts));
             }
