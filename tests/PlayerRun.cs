@@ -26,6 +26,7 @@ public sealed class PlayerRun
         };
         start.Environment["PERSISTENT_DATA_PATH"] = SaveFolder;
         start.Environment["LANG"] = "en_US.UTF-8";
+        start.Environment["LC_ALL"] = "en_US.UTF-8";
         using Process player = Process.Start(start);
         var error = player.StandardError.ReadToEndAsync();
         var output = new StringBuilder();

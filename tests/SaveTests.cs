@@ -242,6 +242,8 @@ public class MemoryEditTests
     public void GoldChangedInMemoryOpensTheCheatDialogWhoseButtonsQuit()
     {
         File.Delete(Path.Combine(UnityEngine.Application.persistentDataPath, "Archive"));
+        // The game reads the system language from the culture: English texts, as the Player tests have.
+        System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
         var copy = new OwnCopy();
         Type host = copy.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine.EngineHost");
         object Host(string method, params object[] args) =>
