@@ -21,7 +21,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
     }
 
-    public struct ObscuredInt : IEquatable<ObscuredInt>, IFormattable
+    public struct ObscuredInt : IFormattable
     {
         private int key;
         private int hiddenValue;
@@ -43,17 +43,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
         public static implicit operator int(ObscuredInt value) { return value.Decrypt(); }
-        public static ObscuredInt operator ++(ObscuredInt input) { return new ObscuredInt(input.Decrypt() + 1); }
-        public static ObscuredInt operator --(ObscuredInt input) { return new ObscuredInt(input.Decrypt() - 1); }
 
-        public bool Equals(ObscuredInt other) { return Decrypt() == other.Decrypt(); }
-        public override bool Equals(object obj) { return obj is ObscuredInt other && Equals(other); }
-        public override int GetHashCode() { return Decrypt().GetHashCode(); }
         public override string ToString() { return Decrypt().ToString(); }
         public string ToString(string format, IFormatProvider provider) { return Decrypt().ToString(format, provider); }
     }
 
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>, IFormattable
+    public struct ObscuredFloat : IFormattable
     {
         private int key;
         private int hiddenValue;
@@ -76,14 +71,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
         public static implicit operator float(ObscuredFloat value) { return value.Decrypt(); }
 
-        public bool Equals(ObscuredFloat other) { return Decrypt().Equals(other.Decrypt()); }
-        public override bool Equals(object obj) { return obj is ObscuredFloat other && Equals(other); }
-        public override int GetHashCode() { return Decrypt().GetHashCode(); }
-        public override string ToString() { return Decrypt().ToString(); }
         public string ToString(string format, IFormatProvider provider) { return Decrypt().ToString(format, provider); }
     }
 
-    public struct ObscuredULong : IEquatable<ObscuredULong>, IFormattable
+    public struct ObscuredULong
     {
         private ulong key;
         private ulong hiddenValue;
@@ -105,16 +96,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredULong(ulong value) { return new ObscuredULong(value); }
         public static implicit operator ulong(ObscuredULong value) { return value.Decrypt(); }
-        public static ObscuredULong operator ++(ObscuredULong input) { return new ObscuredULong(input.Decrypt() + 1); }
-
-        public bool Equals(ObscuredULong other) { return Decrypt() == other.Decrypt(); }
-        public override bool Equals(object obj) { return obj is ObscuredULong other && Equals(other); }
-        public override int GetHashCode() { return Decrypt().GetHashCode(); }
-        public override string ToString() { return Decrypt().ToString(); }
-        public string ToString(string format, IFormatProvider provider) { return Decrypt().ToString(format, provider); }
     }
 
-    public struct ObscuredBool : IEquatable<ObscuredBool>
+    public struct ObscuredBool
     {
         private int key;
         private int hiddenValue;
@@ -136,11 +120,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredBool(bool value) { return new ObscuredBool(value); }
         public static implicit operator bool(ObscuredBool value) { return value.Decrypt(); }
-
-        public bool Equals(ObscuredBool other) { return Decrypt() == other.Decrypt(); }
-        public override bool Equals(object obj) { return obj is ObscuredBool other && Equals(other); }
-        public override int GetHashCode() { return Decrypt().GetHashCode(); }
-        public override string ToString() { return Decrypt().ToString(); }
     }
 
     public sealed class ObscuredString
@@ -170,8 +149,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredString(string value) { return value == null ? null : new ObscuredString(value); }
         public static implicit operator string(ObscuredString value) { return value == null ? null : value.Decrypt(); }
-
-        public override string ToString() { return Decrypt(); }
     }
 }
 

@@ -15,7 +15,7 @@ namespace DG.Tweening
 
     public delegate void DOSetter<in T>(T pNewValue);
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Linear, InQuad, OutQuad, InOutQuad }
 
     public enum LoopType { Restart, Yoyo }
 

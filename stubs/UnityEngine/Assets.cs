@@ -55,7 +55,6 @@ namespace UnityEngine
     {
         // Looks in Assets/Resources/ for the name with any asset extension; art and sound asked
         // for by type are blank placeholders whether or not a file is there.
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         static Object Load(string path, Type type)
@@ -77,7 +76,5 @@ namespace UnityEditor
     {
         public static T LoadAssetAtPath<T>(string assetPath) where T : UnityEngine.Object =>
             (T)UnityEngine.Assets.Load(assetPath, typeof(T));
-        public static UnityEngine.Object LoadAssetAtPath(string assetPath, System.Type type) =>
-            UnityEngine.Assets.Load(assetPath, type);
     }
 }

@@ -46,7 +46,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public interface ICanvasRaycastFilter
@@ -117,7 +116,6 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class SkinnedMeshRenderer : Renderer { }
@@ -130,15 +128,11 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        [NonSerialized] bool playing;
-
-        public bool isPlaying => playing;
         public float startRotation { get; set; }
 
-        IEnumerable<ParticleSystem> Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-        public void Play(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.playing = true; }
-        public void Pause(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.playing = false; }
-        // No particles are simulated, so clearing leaves only the play state.
+        // No particles are simulated, so playing, pausing and clearing leave nothing to keep.
+        public void Play(bool withChildren = true) { }
+        public void Pause(bool withChildren = true) { }
         public void Clear(bool withChildren = true) { }
     }
 
@@ -174,13 +168,11 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying => playing && (loop || clip != null && Time.unscaledTime - startedAt <= clip.length);
 
         public void Play() { playing = true; startedAt = Time.unscaledTime; }
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
@@ -196,9 +188,7 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        Vector2 m_Offset;
-        public Vector2 offset { get => m_Offset; set => m_Offset = value; }
-        internal Vector2 Center => transform.TransformPoint(m_Offset);
+        internal Vector2 Center => transform.position;
         internal virtual bool Holds(Vector2 point) => false;
     }
 
@@ -217,7 +207,6 @@ namespace UnityEngine
     public sealed class CircleCollider2D : Collider2D
     {
         float m_Radius = 0.5f;
-        public float radius { get => m_Radius; set => m_Radius = value; }
         internal override bool Holds(Vector2 point)
         {
             Vector3 s = transform.lossyScale;
@@ -234,7 +223,6 @@ namespace UnityEngine
         float m_AngularVelocity;
 
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
-        public float angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
         public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
 

@@ -27,10 +27,8 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => Alive(o);
         public override bool Equals(object o) => o is Object other ? this == other : (o is null && !Alive(this));
         public override int GetHashCode() => id;
-        public override string ToString() => $"{name} ({GetType().FullName})";
 
         // Destroy takes effect at the end of the frame, as in Unity.
         public static void Destroy(Object obj) { if (Alive(obj)) Runtime.QueueDestroy(obj); }
@@ -40,14 +38,7 @@ namespace UnityEngine
             if (Alive(go)) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        // The first active component of the type in the scene.
-        public static T FindObjectOfType<T>() where T : Object =>
-            Runtime.live.OfType<T>().FirstOrDefault(c => !c.destroyed && ((Component)(Object)c).gameObject.activeInHierarchy);
-
         public static T Instantiate<T>(T original) where T : Object => (T)Clone.Instantiate(original, null, false, true);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Clone.Instantiate(original, parent, worldPositionStays, false);
     }
 
     public sealed class GameObject : Object
@@ -58,7 +49,6 @@ namespace UnityEngine
         [NonSerialized] internal bool keepOnLoad;
         [NonSerialized] internal Transform transformValue;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool inScene)
         {
@@ -112,20 +102,8 @@ namespace UnityEngine
         public T GetComponent<T>() => Find<T>(components);
         internal Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => Find<T>(Descendants(includeInactive).SelectMany(g => g.components));
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             Descendants(includeInactive).SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
-        internal T GetComponentInParent<T>()
-        {
-            for (Transform t = transformValue; t is not null; t = t.parentValue)
-            {
-                T c = Find<T>(t.gameObject.components);
-                if (c != null) return c;
-            }
-            return default;
-        }
 
         static T Find<T>(IEnumerable<Component> list)
         {
@@ -142,28 +120,6 @@ namespace UnityEngine
             foreach (Transform c in transformValue.children.ToArray())
                 foreach (GameObject g in c.gameObject.Descendants(includeInactive)) yield return g;
         }
-
-        // Finds an active object by name, or by a path of names from a root object.
-        public static GameObject Find(string name)
-        {
-            string[] parts = name.TrimStart('/').Split('/');
-            foreach (GameObject root in Runtime.roots.ToArray())
-            {
-                if (!root.activeInHierarchy) continue;
-                if (parts.Length > 1 || name.StartsWith("/"))
-                {
-                    if (root.name != parts[0]) continue;
-                    Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (t is not null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                else
-                {
-                    GameObject hit = root.Descendants(false).FirstOrDefault(g => g.name == name);
-                    if (hit is not null) return hit;
-                }
-            }
-            return null;
-        }
     }
 
     public class Component : Object
@@ -173,14 +129,10 @@ namespace UnityEngine
         public GameObject gameObject => gameObjectValue;
         public Transform transform => gameObjectValue?.transformValue;
         public override string name { get => gameObjectValue?.name; set { if (gameObjectValue is not null) gameObjectValue.name = value; } }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -225,10 +177,6 @@ namespace UnityEngine
             return co;
         }
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray()) if (c.Runs(routine)) c.Stop();
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray()) c.Stop();
@@ -257,7 +205,6 @@ namespace UnityEngine
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
-        internal bool Runs(IEnumerator routine) => stack.Contains(routine);
         internal bool AtEndOfFrame => waitFor is WaitForEndOfFrame;
 
         internal void Stop()
@@ -320,7 +267,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string menuName) { componentMenu = menuName; }
         public AddComponentMenu(string menuName, int order) { componentMenu = menuName; componentOrder = order; }
         public string componentMenu { get; }
         public int componentOrder { get; }

@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine (not the engine itself): Transform, RectTransform and
 // RectTransformUtility. Rects are read with centred anchors: anchoredPosition is the local position.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 positionValue;
         Quaternion rotationValue = Quaternion.identity;
@@ -61,7 +60,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentValue)) return;
@@ -84,7 +82,6 @@ namespace UnityEngine
 
         int SiblingCount => parentValue is not null ? parentValue.children.Count : Runtime.roots.Count;
 
-        public int GetSiblingIndex() => parentValue is not null ? parentValue.children.IndexOf(this) : Runtime.roots.IndexOf(gameObject);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(SiblingCount - 1);
         public void SetSiblingIndex(int index)
@@ -107,8 +104,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         // Makes this object's transform a RectTransform, as AddComponent<RectTransform> does.
         internal void BecomeRect()

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Color32 color;
-        public Vector4 uv0;
         public Vector4 uv1;
     }
 }
@@ -22,7 +21,6 @@ namespace UnityEngine.UI
         static Material defaultMaterial;
         Color m_Color = Color.white;
         Material m_Material;
-        bool m_RaycastTarget = true;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
         // Without its own material a graphic reads the shared default one, as in Unity.
@@ -31,7 +29,6 @@ namespace UnityEngine.UI
             get => m_Material ?? (defaultMaterial ??= new Material(Shader.Find("UI/Default")));
             set => m_Material = value;
         }
-        public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         // Nothing is drawn, so there is no mesh or layout to rebuild.
         public virtual void SetVerticesDirty() { }
         public virtual void SetLayoutDirty() { }
@@ -70,7 +67,6 @@ namespace UnityEngine.UI
         Graphic m_TargetGraphic;
         [System.NonSerialized] internal bool pressed;
 
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
         public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
 
@@ -195,7 +191,6 @@ namespace UnityEngine.UI
 
         public Color effectColor { get => m_EffectColor; set => m_EffectColor = value; }
         public Vector2 effectDistance { get => m_EffectDistance; set => m_EffectDistance = value; }
-        public bool useGraphicAlpha { get => m_UseGraphicAlpha; set => m_UseGraphicAlpha = value; }
 
         // Appends a copy of verts[start..end) and moves the originals by (x, y) in the shadow's colour.
         protected void ApplyShadowZeroAlloc(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
