@@ -9,20 +9,10 @@ using Xunit;
 [Collection("InProcess")]
 public class ArchieveTests
 {
-    static GamePlayManager NewGame()
-    {
-        Singleton<LanguageManager>.Instance.Init();
-        var game = Singleton<GamePlayManager>.Instance;
-        game.Init();
-        Singleton<ArchiveManager>.Instance.DeleteGlobalArchive();
-        game.LoadData();
-        return game;
-    }
-
     [Fact]
     public void EveryAchievementRowCountsTheMessageItsSenderRaises()
     {
-        var game = NewGame();
+        var game = FreshGame.Start();
         // Each condition as the game raises it: AddGold and ReduceMojing pass decimals, the
         // level, stage and time senders ints, the others nothing.
         var sent = new Dictionary<CondEnum, object[]>
@@ -49,7 +39,7 @@ public class ArchieveTests
     [Fact]
     public void CodexRewardsPayOnceAndStayClaimedAfterARestart()
     {
-        var game = NewGame();
+        var game = FreshGame.Start();
         CharacterIlluBase set = game.m_IlluData.CharacterIlluList[0];
         game.CharacterIllAward(set);
         game.CharacterIllAward(set);

@@ -8,12 +8,7 @@ public class BattleTests
 {
     static GamePlayManager NewGame()
     {
-        Singleton<LanguageManager>.Instance.Init();
-        var game = Singleton<GamePlayManager>.Instance;
-        game.Init();
-        Singleton<ArchiveManager>.Instance.DeleteGlobalArchive();
-        Singleton<ArchiveManager>.Instance.Init();
-        game.LoadData();
+        var game = FreshGame.Start();
         Singleton<BattleManager>.Instance.Init();
         return game;
     }

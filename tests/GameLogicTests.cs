@@ -22,22 +22,10 @@ public class GameLogicTests
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "idlemerge-tests-" + Guid.NewGuid()));
     }
 
-    static GamePlayManager NewGame()
-    {
-        Singleton<LanguageManager>.Instance.Init();
-        var game = Singleton<GamePlayManager>.Instance;
-        game.Init();
-        Singleton<ArchiveManager>.Instance.DeleteGlobalArchive();
-        Singleton<ArchiveManager>.Instance.Init();
-        Assert.Null(Singleton<ArchiveManager>.Instance.GetData());
-        game.LoadData();
-        return game;
-    }
-
     [Fact]
     public void SaveComesBackAfterARestart()
     {
-        var game = NewGame();
+        var game = FreshGame.Start();
         game.AddGold(500, false);
         game.AddMojing(7, false);
         game.CurAllCharacter.AddRange(new[] { 1, 1, 2 });
@@ -65,7 +53,7 @@ public class GameLogicTests
     [Fact]
     public void AchievementReachesItsTargetFromMessagesAndPaysOnce()
     {
-        var game = NewGame();
+        var game = FreshGame.Start();
         // A reload leaves the achievements of the last load behind; they must not count twice.
         game.LoadData();
         int finished = 0;

@@ -105,14 +105,8 @@ public class MergeLevelTests
         Singleton<ObjectManager>.Instance.RecyclePoolObj = s_Boot.transform.Find("RecyclePool");
         Singleton<ObjectManager>.Instance.UIRecyclePool = s_Boot.transform.Find("UiRoot/UIRecycle");
         Singleton<GameGlobalManager>.Instance.RegisterWindows();
-        Singleton<LanguageManager>.Instance.Init();
         Singleton<SettingManager>.Instance.m_CloseEffect = true;
-        var game = Singleton<GamePlayManager>.Instance;
-        game.Init();
-        Singleton<ArchiveManager>.Instance.DeleteGlobalArchive();
-        Singleton<ArchiveManager>.Instance.Init();
-        game.LoadData();
-        return game;
+        return FreshGame.Start();
     }
 
     /// <summary>

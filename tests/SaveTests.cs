@@ -115,23 +115,12 @@ public class SavePlayTests
 [Collection("InProcess")]
 public class SaveRuleTests
 {
-    static GamePlayManager NewGame()
-    {
-        Singleton<LanguageManager>.Instance.Init();
-        var game = Singleton<GamePlayManager>.Instance;
-        game.Init();
-        Singleton<ArchiveManager>.Instance.DeleteGlobalArchive();
-        Singleton<ArchiveManager>.Instance.Init();
-        game.LoadData();
-        return game;
-    }
-
     static string SavePath => Path.Combine(UnityEngine.Application.persistentDataPath, "Archive");
 
     [Fact]
     public void EveryPartOfTheSaveIsWrittenBackAsItWasRead()
     {
-        var game = NewGame();
+        var game = FreshGame.Start();
         var characters = game.m_CharacterData.CharacterList;
         var shops = game.m_ShpoData.AllShopList;
         var codex = game.m_IlluData;
@@ -185,7 +174,7 @@ public class SaveRuleTests
     [Fact]
     public void AClockLessThanFiveMinutesBehindTheSaveCostsNothing()
     {
-        var game = NewGame();
+        var game = FreshGame.Start();
         game.CurAllCharacter.AddRange(new[] { 1, 4 });
         Singleton<ArchiveManager>.Instance.SaveGlobal();
         Singleton<ArchiveManager>.Instance.GetData().CurTime = DateTime.Now.AddMinutes(4).ToString("yyyy-MM-dd HH:mm:ss");
@@ -203,7 +192,7 @@ public class SaveRuleTests
         static void Set(object owner, string copy, object value) =>
             owner.GetType().GetField(copy, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
 
-        var game = NewGame();
+        var game = FreshGame.Start();
         Set(game, "m_GoldTwo", LanridorEncrypt.EncryptNum((ObscuredULong)5000UL, 17));
         Assert.Equal(100UL, (ulong)game.Gold);
         game.CurJinduTime = 4f;

@@ -106,21 +106,10 @@ public class ShopCulPlayTests
 [Collection("InProcess")]
 public class ShopCulRuleTests
 {
-    static GamePlayManager NewGame()
-    {
-        Singleton<LanguageManager>.Instance.Init();
-        var game = Singleton<GamePlayManager>.Instance;
-        game.Init();
-        Singleton<ArchiveManager>.Instance.DeleteGlobalArchive();
-        Singleton<ArchiveManager>.Instance.Init();
-        game.LoadData();
-        return game;
-    }
-
     [Fact]
     public void UpgradeCostAndValueGrowWithTheLevelUpToItsCap()
     {
-        var game = NewGame();
+        var game = FreshGame.Start();
         ProductCulData capacity = game.m_CulData.FindProduct((int)ProductCulEnum.CulProduct1);
         int baseCapacity = game.MaxCapacity;
         Assert.Equal((ulong)capacity.BaseCost, game.GetProductCost(capacity.Id));
@@ -145,7 +134,7 @@ public class ShopCulRuleTests
     [Fact]
     public void NoAdPeriodLastsThreeDaysAndBuyingAgainExtendsIt()
     {
-        var game = NewGame();
+        var game = FreshGame.Start();
         Assert.False(game.IsNoAd());
         game.AddNoAdTime();
         Assert.True(game.IsNoAd());
