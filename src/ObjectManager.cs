@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// 对象管理. Instantiates prefabs through ResourceManager and pools released objects by their path:
 /// a released object waits, inactive, under a recycle root for the next InstantiateObject of the
-/// same path. Also hands out the class pools.
+/// same path, put back as its prefab authors it by its OfflineData (added when the prefab has
+/// none). Also hands out the class pools.
 /// </summary>
 public class ObjectManager : Singleton<ObjectManager>
 {
@@ -82,12 +83,18 @@ public class ObjectManager : Singleton<ObjectManager>
             }
             obj = UnityEngine.Object.Instantiate(prefab);
             m_ObjectPath[obj] = path;
+            if (obj.GetComponent<OfflineData>() == null)
+            {
+                obj.AddComponent<OfflineData>();
+            }
         }
         if (bClear)
         {
             m_ClearPath.Add(path);
         }
         obj.transform.SetParent(setSceneObj ? SceneObject : null, false);
+        // A pooled object comes back as its prefab authors it, whatever its last user left.
+        FinOfflineData(obj).ResetProperties();
         obj.SetActive(true);
         return obj;
     }

@@ -13,9 +13,11 @@ public class OfflineData : MonoBehaviour
     public Vector3[] m_AllPointPos;
     public Quaternion[] m_AllPointRot;
     public Vector3[] m_AllPointScale;
+    public bool[] m_AllPointActive;
 
     /// <summary>
-    /// Restores rotation and scale of every transform, and its local position when recoverPos.
+    /// Restores rotation, scale and active flag of every transform, and its local position when
+    /// recoverPos.
     /// </summary>
     public virtual void ResetProperties(bool recoverPos = true)
     {
@@ -27,6 +29,7 @@ public class OfflineData : MonoBehaviour
             }
             m_AllPoint[i].localRotation = m_AllPointRot[i];
             m_AllPoint[i].localScale = m_AllPointScale[i];
+            m_AllPoint[i].gameObject.SetActive(m_AllPointActive[i]);
         }
     }
 
@@ -37,11 +40,13 @@ public class OfflineData : MonoBehaviour
         m_AllPointPos = new Vector3[len];
         m_AllPointRot = new Quaternion[len];
         m_AllPointScale = new Vector3[len];
+        m_AllPointActive = new bool[len];
         for (int i = 0; i < len; i++)
         {
             m_AllPointPos[i] = m_AllPoint[i].localPosition;
             m_AllPointRot[i] = m_AllPoint[i].localRotation;
             m_AllPointScale[i] = m_AllPoint[i].localScale;
+            m_AllPointActive[i] = m_AllPoint[i].gameObject.activeSelf;
         }
     }
 

@@ -13,7 +13,8 @@ public class BattleRunTests
     {
         // The launcher fires by itself; a show every half second while the waves are fought.
         string won = new PlayerRun().Play(ToMain, "click ProductBtn", "wait 2", "click ProductBtn", "wait 3", ChooseStage1, "wait 5", "show",
-            string.Concat(Enumerable.Repeat("wait 0.5\nshow\n", 36)), "click AdBtn", "wait 1", "show", "click GoHomeBtn", "wait 5", "show");
+            string.Concat(Enumerable.Repeat("wait 0.5\nshow\n", 36)), "click AdBtn", "wait 1", "show", "click GoHomeBtn", "wait 5", "show",
+            "click BattleBtn", "wait 1", "show", "click InvadeItem(Clone)/1Btn", "wait 5", "show");
         string[] shows = won.Split("> show");
         Assert.Contains("BattleUi/NameText text \"Novice Village  1\"", shows[1]);
         Assert.Contains("BattleUi/ShootParent/ShootContentItem(Clone)/CountTex text \"x2\"", shows[1]);
@@ -31,6 +32,12 @@ public class BattleRunTests
         Assert.Contains("MainUi/Top/GoldText", shows[39]);
         Assert.DoesNotContain("MainUi/Top/GoldText text \"100\"", shows[39]);
         Assert.DoesNotContain("BattleUi", shows[39]);
+        // The pooled windows come back as authored: no stage list until BattleBtn, no last result.
+        Assert.DoesNotContain("MainUi/InvadePanel", shows[39]);
+        Assert.Contains("InvadePanel/Image/InvadeContent/InvadeItem(Clone)/1Btn button", shows[40]);
+        Assert.Contains("BattleUi/NameText text \"Novice Village  1\"", shows[41]);
+        Assert.DoesNotContain("WinPanel", shows[41]);
+        Assert.DoesNotContain("ElfBtn", shows[41]);
         Assert.DoesNotContain("Exception", won);
 
         // One minion, shot by a tap each wave: its three hits clear the first two waves but not the

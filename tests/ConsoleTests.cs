@@ -17,7 +17,7 @@ public class ConsoleTests
             // Auto-produce bought, one product spent: an hour away refills the stock and fills the field.
             "addmojing 100", "click YanjiuBtn", "wait 1", "click ProductTog", "click CulItem(Clone)[5]/UpBtn", "click CulUi/BackBtn",
             "click ProductBtn", "wait 0.5", "show", "jumptime 3600", "wait 0.5", "show",
-            "story 1", "wait 3", "show", "click TalkUi/BackBtn", "wait 1",
+            "story 1", "wait 3", "show", "click TalkUi/BackBtn", "wait 2", "story 1", "wait 1", "show", "click TalkUi/BackBtn", "wait 2",
             "click BattleBtn", "wait 1", "click InvadeItem(Clone)/1Btn", "wait 5", "show", "elf 1", "wait 1.1", "show",
             "addprob", "atklevel 2", "monsterdeath", "compo 2", "showad 2", "elf 2", "elf 3", "elf 4", "elf 5", "elf 6", "elf 7", "wait 2");
         string[] shows = output.Split("> show").Skip(1).ToArray();
@@ -39,11 +39,14 @@ public class ConsoleTests
         Assert.Contains("ProductBtn/JinduText text \"3/3\"", shows[3]);
 
         Assert.Contains("TalkUi/Frame/ContentText text \"Where am I? Why has my castle fallen into ruin...\"", shows[4]);
+        // The story told again opens as authored, not under the fade of its last close.
+        Assert.Contains("TalkUi/Frame/TalkName text \"Demon King\"", shows[5]);
+        Assert.DoesNotContain("TalkUi/BlackImage", shows[5]);
 
         // Before the first minion reaches it, the wave's monster dies and pays its gold.
-        Assert.Contains("scene Monster1(Clone)", shows[5]);
-        Assert.DoesNotContain("scene Monster1(Clone)", shows[6]);
-        Assert.Contains("BattleUi/GoldText text \"10\"", shows[6]);
+        Assert.Contains("scene Monster1(Clone)", shows[6]);
+        Assert.DoesNotContain("scene Monster1(Clone)", shows[7]);
+        Assert.Contains("BattleUi/GoldText text \"10\"", shows[7]);
 
         foreach (string line in new[] { "addprob", "atklevel 2", "monsterdeath", "compo 2", "showad 2", "elf 2", "elf 7" })
             Assert.Contains("console: took " + line, output);

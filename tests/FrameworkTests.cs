@@ -23,6 +23,8 @@ public class FrameworkTests
         pool.UIRecyclePool = recycle.transform;
         GameObject hint = pool.InstantiateObject(HintPath, false, ResourceType.RES_Dynamic, true);
         Assert.NotNull(hint.GetComponent<HintItem>().m_ContentTex);
+        GameObject content = hint.transform.Find("ContentTex").gameObject;
+        content.SetActive(false);
 
         pool.ReleaseObject(hint);
         Assert.False(hint.activeSelf);
@@ -30,6 +32,8 @@ public class FrameworkTests
         GameObject again = pool.InstantiateObject(HintPath, false, ResourceType.RES_Dynamic, true);
         Assert.Same(hint, again);
         Assert.True(again.activeSelf);
+        // As its prefab authors it, not as its last user left it.
+        Assert.True(content.activeSelf);
 
         pool.ReleaseObject(again, 0, true, true);
         Assert.NotSame(hint, pool.InstantiateObject(HintPath, false, ResourceType.RES_Dynamic, true));
