@@ -7,14 +7,20 @@ public class BattleRunTests
     // Each holds several typed lines.
     const string ToMain = "wait 10\nclick StartBtn\nwait 3\nclick TalkUi/BackBtn\nwait 10";
     const string ChooseStage1 = "click BattleBtn\nwait 1\nclick InvadeItem(Clone)/1Btn";
+    const string Leave = "click BattleUi/BackBtn\nclick ConfirmBtn\nwait 1";
+
+    static string Text(string show, string path) => Regex.Match(show, Regex.Escape(path) + " text \"([^\"]*)\"").Groups[1].Value;
 
     [Fact]
-    public void StageOneIsClearedByTwoMinionsAndLostByOne()
+    public void StagesGoOnUntilLeftOrLostAndEveryRegionOpensItsStages()
     {
         // The launcher fires by itself; a show every half second while the waves are fought.
         string won = new PlayerRun().Play(ToMain, "click ProductBtn", "wait 2", "click ProductBtn", "wait 3", ChooseStage1, "wait 5", "show",
-            string.Concat(Enumerable.Repeat("wait 0.5\nshow\n", 36)), "click AdBtn", "wait 1", "show", "click GoHomeBtn", "wait 5", "show",
-            "click BattleBtn", "wait 1", "show", "click InvadeItem(Clone)/1Btn", "wait 5", "show");
+            string.Concat(Enumerable.Repeat("wait 0.5\nshow\n", 36)), "wait 1", Leave, "show", "click AdBtn", "wait 1", "show",
+            "click GoHomeBtn", "wait 5", "show",
+            "atklevel 11", "click BattleBtn", "wait 1", "show", "click InvadeItem(Clone)/11Btn", "wait 8", "show", Leave, "click GoHomeBtn", "wait 5",
+            "atklevel 50", "click BattleBtn", "wait 1", "show", "click BackInvadeBtn",
+            "atklevel 51", "click BattleBtn", "wait 1", "click InvadeItem(Clone)[2]/1Btn", "wait 5", "show");
         string[] shows = won.Split("> show");
         Assert.Contains("BattleUi/NameText text \"Novice Village  1\"", shows[1]);
         Assert.Contains("BattleUi/ShootParent/ShootContentItem(Clone)/CountTex text \"x2\"", shows[1]);
@@ -24,20 +30,29 @@ public class BattleRunTests
         Assert.Contains(fight, it => it.Contains("scene Monster3(Clone)") && it.Contains("HPRoot/HpItem(Clone)/HpImage fill 0."));
         Assert.Contains(fight, it => Regex.IsMatch(it, "HPRoot/ReduceHpItem\\(Clone\\)/ContentTex text \"1[01]\""));
         Assert.Contains(fight, it => it.Contains("BattleUi/GoldText text \"10\""));
-        Assert.Contains("WinPanel/Title text \"Victory\"", fight[^1]);
-        Assert.Contains("WinPanel/AwardGoldTex text \"85\"", fight[^1]);
-        Assert.Contains("WinPanel/AwardMoJingTex text \"20\"", fight[^1]);
-        Assert.Contains("WinPanel/AwardGoldTex text \"170\"", shows[38]);
-        Assert.Contains("WinPanel/AdObj/AdBtn button(off)", shows[38]);
-        Assert.Contains("MainUi/Top/GoldText", shows[39]);
-        Assert.DoesNotContain("MainUi/Top/GoldText text \"100\"", shows[39]);
-        Assert.DoesNotContain("BattleUi", shows[39]);
+        // The chapter goes on past the third stage, paying each stage's crystals.
+        Assert.Contains("BattleUi/NameText text \"Novice Village  4\"", fight[^1]);
+        // Left: the run's gold and crystals, the gold doubled by the ad.
+        Assert.Contains("WinPanel/Title text \"Battle over\"", shows[38]);
+        ulong gold = ulong.Parse(Text(shows[38], "BattleUi/GoldText"));
+        Assert.True(gold >= 85);
+        Assert.Equal(gold.ToString(), Text(shows[38], "WinPanel/AwardGoldTex"));
+        Assert.Equal(Text(shows[38], "BattleUi/MojingText"), Text(shows[38], "WinPanel/AwardMoJingTex"));
+        Assert.Equal((2 * gold).ToString(), Text(shows[39], "WinPanel/AwardGoldTex"));
+        Assert.Contains("WinPanel/AdObj/AdBtn button(off)", shows[39]);
+        Assert.Contains("MainUi/Top/GoldText", shows[40]);
+        Assert.DoesNotContain("MainUi/Top/GoldText text \"100\"", shows[40]);
+        Assert.DoesNotContain("BattleUi", shows[40]);
         // The pooled windows come back as authored: no stage list until BattleBtn, no last result.
-        Assert.DoesNotContain("MainUi/InvadePanel", shows[39]);
-        Assert.Contains("InvadePanel/Image/InvadeContent/InvadeItem(Clone)/1Btn button", shows[40]);
-        Assert.Contains("BattleUi/NameText text \"Novice Village  1\"", shows[41]);
-        Assert.DoesNotContain("WinPanel", shows[41]);
-        Assert.DoesNotContain("ElfBtn", shows[41]);
+        Assert.DoesNotContain("MainUi/InvadePanel", shows[40]);
+        Assert.Contains("InvadeItem(Clone)/11Btn button\n", shows[41]);
+        Assert.Contains("BattleUi/NameText text \"Novice Village  11\"", shows[42]);
+        Assert.Contains("HPRoot/ReduceHpItem(Clone)", shows[42]);
+        Assert.DoesNotContain("WinPanel", shows[42]);
+        Assert.DoesNotContain("ElfBtn", shows[42]);
+        // A second region from stage 50 on, open from 51.
+        Assert.Contains("InvadeItem(Clone)/NameTex text \"Kingdom Border\"", shows[43]);
+        Assert.Contains("BattleUi/NameText text \"Kingdom Border  1\"", shows[44]);
         Assert.DoesNotContain("Exception", won);
 
         // One minion, shot by a tap each wave: its three hits clear the first two waves but not the

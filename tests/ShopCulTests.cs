@@ -33,8 +33,7 @@ public class ShopCulPlayTests
             // The battle's double-gold ad button, in the no-ad period too.
             "click ShopUi/BackBtn", "click ProductBtn", "wait 2", "click ProductBtn", "wait 3",
             "click BattleBtn", "wait 1", "click InvadeItem(Clone)/1Btn", "wait 5",
-            "click GoBtn", "wait 1", "click GoBtn", "wait 5", "click GoBtn", "wait 1", "click GoBtn", "wait 5",
-            "click GoBtn", "wait 2", "click GoBtn", "wait 5", "show", "click AdBtn", "show",
+            "click GoBtn", "wait 5", "click BattleUi/BackBtn", "click ConfirmBtn", "wait 1", "show", "click AdBtn", "show",
         }).ToArray());
 
         string[] shows = Shows(output);
@@ -70,7 +69,10 @@ public class ShopCulPlayTests
             "click BattleTog", "click CulItem(Clone)[11]/UpBtn", "show",
             "addmojing 600", "addgold 500", "click CulItem(Clone)[1]/UpBtn", "show",
             "click ProductTog", "click CulItem(Clone)[1]/UpBtn", "show",
-        }).Concat(Enumerable.Repeat("click CulItem(Clone)[1]/UpBtn", 10)).Append("show").ToArray());
+        }).Concat(Enumerable.Repeat("click CulItem(Clone)[1]/UpBtn", 10)).Concat(new[]
+        {
+            "show", "addmojing 500", "click BattleTog", "click CulItem(Clone)[11]/UpBtn", "click CulUi/BackBtn", "wait 1", "show",
+        }).ToArray());
 
         string[] shows = Shows(output);
         // A character: four of it on the field and its gold cost; the level and attack rise.
@@ -86,16 +88,20 @@ public class ShopCulPlayTests
         Assert.Contains("\"Not enough crystals.\"", shows[2]);
         Assert.Contains("UpBtn/ValueText text \"<color=#DC143C>500</color>\"", shows[2]);
         Assert.Equal(crystals, Crystals(shows[2]));
-        // A battle row paid in gold.
-        Assert.Contains("CulUi/GoldText text \"480\"", shows[3]);
+        // A battle row paid in gold: 80 + 500 - 100, and 3100 from level 31, which the experience of
+        // the gold spent reaches (the console set the level, not the requirement).
+        Assert.Contains("CulUi/GoldText text \"3.58K\"", shows[3]);
+        Assert.Contains("CulUi/LevelText text \"31\"", shows[3]);
         Assert.Contains("CulItem(Clone)/ContentTex text \"Damage +5%\"", shows[3]);
         // A production row paid in crystals, up to its top level; the tenth more click finds no button.
         Assert.Contains("CulItem(Clone)/ContentTex text \"Castle capacity: 7\"", shows[4]);
-        Assert.Equal(crystals + 600 - 10, Crystals(shows[4]));
+        Assert.Equal(crystals + 600 + 310 - 10, Crystals(shows[4]));
         Assert.Contains("CulItem(Clone)/ContentTex text \"Castle capacity: 16\"", shows[5]);
         Assert.Contains("CulItem(Clone)/AlreadyObj", shows[5]);
-        Assert.Equal(crystals + 600 - 550, Crystals(shows[5]));
+        Assert.Equal(crystals + 600 + 310 - 550, Crystals(shows[5]));
         Assert.Contains("player: nothing to click at CulItem(Clone)[1]/UpBtn", output);
+        // The experience potion takes the level well past 30.
+        Assert.Contains("MainUi/Top/LevelText text \"310\"", shows[6]);
         Assert.DoesNotContain("Exception", output);
     }
 }

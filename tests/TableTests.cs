@@ -80,11 +80,14 @@ public class TableTests
             // BattleManager moves to the next chapter by position: ID n stands at index n - 1.
             LevelBase chapter = levels.LevelList[i];
             Assert.Equal(i + 1, chapter.ID);
+            // The invade panel shows a region per 50 stages.
+            Assert.Equal(50, chapter.LevelContentList.Count);
             for (int k = 0; k < chapter.LevelContentList.Count; k++)
             {
                 LevelContent stage = chapter.LevelContentList[k];
                 Assert.Equal(50 * (chapter.ID - 1) + k + 1, stage.Level);
-                Assert.InRange(stage.MonsterList.Count, 1, 3);
+                // One spawn point of the battle window each.
+                Assert.InRange(stage.MonsterList.Count, 1, 6);
                 foreach (int id in stage.MonsterList)
                 {
                     Assert.NotNull(monsters.FindMonster(id));
@@ -94,6 +97,8 @@ public class TableTests
             }
         }
         Assert.Equal(new List<int> { 1, 2 }, levels.FindLevel(1).LevelContentList[1].MonsterList);
+        // A chapter's last stage leads to the next chapter's first.
+        Assert.Equal(levels.FindLevel(1).LevelContentList[^1].Level + 1, levels.FindLevel(2).LevelContentList[0].Level);
     }
 
     [Fact]
