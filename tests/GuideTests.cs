@@ -9,12 +9,21 @@ using Xunit;
 public class GuideRunTests
 {
     [Fact]
-    public void GuidesPointAtTheirTargetsMoveOnByClickOrTimeRunOnceAndSkip()
+    public void GuidesPointAtTheirTargetsMoveOnByClickOrDragRunOnceAndSkip()
     {
         var run = new PlayerRun();
         string output = run.Play(new[] { "wait 10", "click StartBtn" }.Concat(Enumerable.Repeat("click NextBtn", 8)).Concat(new[]
         {
-            "wait 6", "show", "click ProductBtn", "wait 0.5", "show", "click ProductBtn", "wait 0.5", "show", "wait 3", "show",
+            "wait 6", "show", "click ProductBtn", "wait 0.5", "show", "click ProductBtn", "wait 1", "show",
+            // Guide 1's drag step, on the first minion: the second dragged onto nothing keeps it,
+            // however long it waits; the first onto the second merges them and ends it.
+            "#drag Character1(Clone)[2] 540,900", "wait 3", "show", "#drag Character1(Clone)[1] Character1(Clone)[2]", "wait 0.5", "show",
+            // The first merge's dialog starts guide 2, the stock's end guide 3.
+            "click ConfirmBtn", "wait 0.5", "show", "click ProductBtn", "click ProductBtn", "click ProductBtn", "wait 0.5", "show",
+            "click YanjiuBtn", "wait 0.5", "show", "click CulUi/BackBtn",
+            // The tier-3 pair's merge levels up; closing the level-up window starts guide 4; skip hides it.
+            "addgold 1000", "addchar 2", "addchar 2", "wait 1", "show", "#drag Character3(Clone)[1] Character3(Clone)[2]", "wait 0.5",
+            "click ConfirmBtn", "click LevelUpConfirmBtn", "wait 0.5", "show", "click Guide/Button", "show",
         }).ToArray());
         string[] shows = output.Split("> show");
         Assert.Contains("ui UiRoot/Guide/Mask image alpha 0.50 at 540,1200", shows[1]);
@@ -26,28 +35,22 @@ public class GuideRunTests
         Assert.Contains("Guide/Text text \"Drag two matching minions together to merge them into a stronger one!\"", shows[3]);
         Assert.DoesNotContain("Guide/Mask", shows[3]);
         Assert.DoesNotContain("Hand", shows[3]);
-        Assert.DoesNotContain("UiRoot/Guide", shows[4]);
-
-        // The next start: no guide 1; the first merge's dialog starts guide 2, the stock's end guide 3.
-        output += run.Play("wait 10", "click StartBtn", "wait 4", "show", "drag 270 1620 450 1620", "wait 0.5", "click ConfirmBtn",
-            "wait 0.5", "show", "click ProductBtn", "click ProductBtn", "click ProductBtn", "wait 0.5", "show",
-            "click YanjiuBtn", "wait 0.5", "show", "click CulUi/BackBtn", "addgold 1000", "addchar 2", "addchar 2", "wait 1");
-        shows = output.Split("> show");
+        Assert.Contains("Guide/Text text \"Drag two matching minions together", shows[4]);
         Assert.DoesNotContain("UiRoot/Guide", shows[5]);
+        Assert.Contains("scene Character2(Clone)", shows[5]);
         Assert.Contains("Guide/Text text \"Keep producing until the castle is full or the stock runs out!\"", shows[6]);
         Assert.Matches("Guide/DownHand\\(Clone\\) image at 540,4[12]\\d", shows[6]);
         Assert.Contains("Guide/Text text \"Visit the lab to improve your castle's production!\"", shows[7]);
         Assert.Matches("Guide/DownHand\\(Clone\\) image at 180,4[12]\\d", shows[7]);
         Assert.Contains("ui UiRoot/WndRoot/CulUi/BackBtn button", shows[8]);
         Assert.DoesNotContain("UiRoot/Guide", shows[8]);
+        Assert.Contains("Guide/Text text \"You leveled up! Go invade the humans' lands!\"", shows[10]);
+        Assert.Matches("Guide/DownHand\\(Clone\\) image at 900,4[12]\\d", shows[10]);
+        Assert.DoesNotContain("UiRoot/Guide", shows[11]);
 
-        // The tier-3 pair's merge levels up; closing the level-up window starts guide 4; skip hides it.
-        output += run.Play("wait 10", "click StartBtn", "wait 4", "drag 270 1620 450 1620", "wait 0.5", "click ConfirmBtn",
-            "click LevelUpConfirmBtn", "wait 0.5", "show", "click Guide/Button", "show");
-        shows = output.Split("> show");
-        Assert.Contains("Guide/Text text \"You leveled up! Go invade the humans' lands!\"", shows[9]);
-        Assert.Matches("Guide/DownHand\\(Clone\\) image at 900,4[12]\\d", shows[9]);
-        Assert.DoesNotContain("UiRoot/Guide", shows[10]);
+        // The next start: each guide has run once.
+        output += run.Play("wait 10", "click StartBtn", "wait 4", "show");
+        Assert.DoesNotContain("UiRoot/Guide", output.Split("> show")[12]);
         Assert.DoesNotContain("Exception", output);
     }
 }

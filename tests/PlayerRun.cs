@@ -3,13 +3,16 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 /// <summary>
 /// Runs the Player, as a user starts the game, in a child process with its own save folder: feeds
 /// it typed lines and gives back what it printed. Runs on the same folder continue the same save.
 /// A line "#away SECONDS" is the test's own: once the lines before it have run, that much real time
-/// passes before the next (the time an app spends in the background).
+/// passes before the next (the time an app spends in the background). A line "#drag FROM TO" drags,
+/// once the lines before it have run, between two points of the last show: "Name[n]" is where the
+/// n-th scene object so named stands, "X,Y" a point in screen pixels (what a user sees and drags).
 /// </summary>
 public sealed class PlayerRun
 {
@@ -35,13 +38,27 @@ public sealed class PlayerRun
         int sent = 0;
         foreach (string line in lines)
         {
-            if (line.StartsWith("#away "))
+            if (line.StartsWith("#"))
             {
-                // The Player echoes each line it takes as "> line".
+                // The Player echoes each line it takes as "> line"; the echo of an empty wait
+                // comes after all that the lines before it printed.
+                player.StandardInput.WriteLine("wait 0");
+                sent++;
                 while (Echoed(output) < sent && !player.HasExited)
                 {
                     Thread.Sleep(10);
                 }
+            }
+            if (line.StartsWith("#drag "))
+            {
+                string show;
+                lock (output) show = output.ToString().Split("> show")[^1];
+                player.StandardInput.WriteLine("drag " + string.Join(" ", line.Split(' ').Skip(1).Select(end => Point(show, end))));
+                sent++;
+                continue;
+            }
+            if (line.StartsWith("#away "))
+            {
                 Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line.Substring(6), System.Globalization.CultureInfo.InvariantCulture)));
                 continue;
             }
@@ -56,6 +73,15 @@ public sealed class PlayerRun
         }
         player.WaitForExit();
         return output + error.Result;
+    }
+
+    static string Point(string show, string end)
+    {
+        Match named = Regex.Match(end, @"^(.+)\[(\d+)\]$");
+        if (!named.Success) return end.Replace(',', ' ');
+        var at = Regex.Matches(show, "scene " + Regex.Escape(named.Groups[1].Value) + " at (\\d+),(\\d+)");
+        Match it = at[int.Parse(named.Groups[2].Value) - 1];
+        return it.Groups[1].Value + " " + it.Groups[2].Value;
     }
 
     static int Echoed(StringBuilder output)

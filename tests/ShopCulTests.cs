@@ -61,7 +61,8 @@ public class ShopCulPlayTests
     [Fact]
     public void UpgradesPayTheirCostRaiseTheValueAndStopAtTheTopLevel()
     {
-        string output = new PlayerRun().Play(ToMainScreen.Concat(new[]
+        var run = new PlayerRun();
+        string output = run.Play(ToMainScreen.Concat(new[]
         {
             "click ProductBtn", "wait 2", "click ProductBtn", "wait 2", "click ProductBtn", "wait 12", "click ProductBtn", "wait 3",
             "level 30", "click YanjiuBtn", "wait 1", "show",
@@ -69,10 +70,11 @@ public class ShopCulPlayTests
             "click BattleTog", "click CulItem(Clone)[11]/UpBtn", "show",
             "addmojing 600", "addgold 500", "click CulItem(Clone)[1]/UpBtn", "show",
             "click ProductTog", "click CulItem(Clone)[1]/UpBtn", "show",
-        }).Concat(Enumerable.Repeat("click CulItem(Clone)[1]/UpBtn", 10)).Concat(new[]
-        {
-            "show", "addmojing 500", "click BattleTog", "click CulItem(Clone)[11]/UpBtn", "click CulUi/BackBtn", "wait 1", "show",
-        }).ToArray());
+        }).Concat(Enumerable.Repeat("click CulItem(Clone)[1]/UpBtn", 10)).Append("show").ToArray());
+        // The next start, with the guide done: held, a row repeats until the crystals run out.
+        output += run.Play("wait 10", "click StartBtn", "wait 4", "click YanjiuBtn", "wait 1", "click ProductTog",
+            "hold CulItem(Clone)[2]/UpBtn 3", "show",
+            "addmojing 500", "click BattleTog", "click CulItem(Clone)[11]/UpBtn", "click CulUi/BackBtn", "wait 1", "show");
 
         string[] shows = Shows(output);
         // A character: four of it on the field and its gold cost; the level and attack rise.
@@ -100,8 +102,11 @@ public class ShopCulPlayTests
         Assert.Contains("CulItem(Clone)/AlreadyObj", shows[5]);
         Assert.Equal(crystals + 600 + 310 - 550, Crystals(shows[5]));
         Assert.Contains("player: nothing to click at CulItem(Clone)[1]/UpBtn", output);
+        // Eight or nine levels of 10, 20, 30... from the crystals left.
+        Assert.Matches("CulItem\\(Clone\\)/ContentTex text \"Production time -(40|45)%\"", shows[6]);
+        Assert.Contains("HintItem(Clone)/ContentTex text \"Not enough crystals.\"", shows[6]);
         // The experience potion takes the level well past 30.
-        Assert.Contains("MainUi/Top/LevelText text \"310\"", shows[6]);
+        Assert.Contains("MainUi/Top/LevelText text \"310\"", shows[7]);
         Assert.DoesNotContain("Exception", output);
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player (the host program, not rebuilt): it instantiates the boot prefab as
 // the first scene, runs frames, and takes typed lines from the keyboard or piped input:
-//   wait SECONDS | click NAME-OR-PATH | key KEYCODE | drag X1 Y1 X2 Y2 | show | pause | resume | quit
+//   wait SECONDS | click NAME-OR-PATH | hold NAME-OR-PATH SECONDS | key KEYCODE | drag X1 Y1 X2 Y2 | show
+//   | pause | resume | quit
 // Any other line goes to the game's tester console, TestCommandLine.CommandLine.
 using System;
 using System.Globalization;
@@ -34,6 +35,12 @@ public static class Program
                     if (!EngineHost.Click(rest))
                     {
                         Console.WriteLine("player: nothing to click at " + rest);
+                    }
+                    break;
+                case "hold":
+                    if (!EngineHost.Hold(rest.Substring(0, rest.LastIndexOf(' ')).Trim(), float.Parse(words[^1], CultureInfo.InvariantCulture)))
+                    {
+                        Console.WriteLine("player: nothing to hold at " + rest);
                     }
                     break;
                 case "key":

@@ -74,15 +74,27 @@ namespace UnityEngine
         }
 
         // Mouse down at the start, about ten frames moving with the button held, then up at the end.
+        // As the event system does with a physics raycaster on the camera, the object under the
+        // pointer at the start gets the pointer down, and on release the pointer up and the end of
+        // the drag.
         public static void Drag(float x1, float y1, float x2, float y2)
         {
             Vector2 from = new Vector2(x1, y1), to = new Vector2(x2, y2);
+            Collider2D pressed = Camera.main == null ? null : Physics2D.Raycast(Camera.main.ScreenToWorldPoint(from), Vector2.zero, float.PositiveInfinity, -1).collider;
+            var data = new PointerEventData(Runtime.live.OfType<EventSystem>().FirstOrDefault(e => e.isActiveAndEnabled)) { position = from };
+            if (pressed != null) Send<IPointerDownHandler>(pressed.gameObject, h => h.OnPointerDown(data));
             Input.SetMouse(true, from);
             RunFrames(1);
             for (int i = 1; i <= 10; i++)
             {
                 Input.SetMouse(true, Vector2.Lerp(from, to, i / 10f));
                 RunFrames(1);
+            }
+            data.position = to;
+            if (pressed != null)
+            {
+                Send<IPointerUpHandler>(pressed.gameObject, h => h.OnPointerUp(data));
+                Send<IEndDragHandler>(pressed.gameObject, h => h.OnEndDrag(data));
             }
             Input.SetMouse(false, to);
             RunFrames(1);
@@ -91,7 +103,10 @@ namespace UnityEngine
         // Presses and releases the pointer on the topmost active object whose path ends with the
         // given name or "a/b" path (a part may be "Name[n]", below), as the event system does, then runs a frame. False when there
         // is no such object with a pointer handler, or its control is not interactable.
-        public static bool Click(string nameOrPath)
+        public static bool Click(string nameOrPath) => Hold(nameOrPath, 0);
+
+        // As Click, with the game run for that many seconds between the press and the release.
+        public static bool Hold(string nameOrPath, float seconds)
         {
             string[] parts = nameOrPath.Trim('/').Split('/');
             GameObject target = Runtime.roots.ToArray().Reverse().SelectMany(TopFirst)
@@ -105,6 +120,7 @@ namespace UnityEngine
             var data = new PointerEventData(Runtime.live.OfType<EventSystem>().FirstOrDefault(e => e.isActiveAndEnabled))
                 { position = ScreenPoint(target.transform) };
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+            RunSeconds(seconds);
             Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
             Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
             RunFrames(1);
