@@ -31,11 +31,11 @@ public class AdManager : MonoSingleton<AdManager>
     }
 
     /// <summary>
-    /// 预加载广告
+    /// 预加载广告, personalised or not as the settings' ad toggle says
     /// </summary>
     public void PreLoadAd()
     {
-        RewardVideoAd.LoadRewardVideoAd(REWARDCODEID);
+        RewardVideoAd.LoadRewardVideoAd(REWARDCODEID, Singleton<SettingManager>.Instance.m_AdPersonalize);
     }
 
     /// <summary>

@@ -13,9 +13,10 @@ namespace ByteDance.Union
     {
         private static RewardVideoPlayer player;
 
-        public static void LoadRewardVideoAd(string codeId)
+        // personalized: whether the player lets the ads be chosen from their data.
+        public static void LoadRewardVideoAd(string codeId, bool personalized)
         {
-            Debug.Log("[ByteDance] LoadRewardVideoAd " + codeId);
+            Debug.Log("[ByteDance] LoadRewardVideoAd " + codeId + " personalized " + (personalized ? "on" : "off"));
         }
 
         // onRewardVerify runs on a later frame, once the video has been watched to the end.
