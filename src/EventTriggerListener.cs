@@ -22,31 +22,49 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IPointe
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (onClick != null) onClick(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        if (onClick != null)
+        {
+            onClick(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        }
     }
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        if (onDown != null) onDown(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        if (onDown != null)
+        {
+            onDown(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        }
     }
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        if (onUp != null) onUp(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        if (onUp != null)
+        {
+            onUp(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        }
     }
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        if (onEnter != null) onEnter(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        if (onEnter != null)
+        {
+            onEnter(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        }
     }
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        if (onExit != null) onExit(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        if (onExit != null)
+        {
+            onExit(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        }
     }
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (onEndDrag != null) onEndDrag(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        if (onEndDrag != null)
+        {
+            onEndDrag(eventData, gameObject, m_Param1, m_Param2, m_Param3);
+        }
     }
 }

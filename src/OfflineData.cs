@@ -53,12 +53,4 @@ public class OfflineData : MonoBehaviour
     public virtual void Panuse(bool pause)
     {
     }
-
-    /// <summary>
-    /// Scales the whole object at once.
-    /// </summary>
-    public void ChangeEffectSize(Vector3 size)
-    {
-        transform.localScale = size;
-    }
 }

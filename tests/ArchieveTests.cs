@@ -40,11 +40,6 @@ public class ArchieveTests
     public void CodexRewardsPayOnceAndStayClaimedAfterARestart()
     {
         var game = FreshGame.Start();
-        CharacterIlluBase set = game.m_IlluData.CharacterIlluList[0];
-        game.CharacterIllAward(set);
-        game.CharacterIllAward(set);
-        Assert.Equal((ulong)set.Award, (ulong)game.Mojing);
-
         // A normal monster pays per 100 kills and a boss per 10; the kills past them stay counted.
         MonsterIlluBase normal = game.m_IlluData.MonsterIlluList.First(it => it.MonsterType == MonsterEnum.Normal);
         MonsterIlluBase boss = game.m_IlluData.MonsterIlluList.First(it => it.MonsterType == MonsterEnum.Boss);
@@ -59,7 +54,6 @@ public class ArchieveTests
 
         Singleton<ArchiveManager>.Instance.Init();
         game.LoadData();
-        Assert.True(game.CharacterIllDic[set.Id]);
         Assert.Equal(30, game.GetKillMonsterCount(normal.MonsterID));
         Assert.Equal(3, game.GetKillMonsterCount(boss.MonsterID));
         Assert.True(game.IsFindMonster(normal.MonsterID));

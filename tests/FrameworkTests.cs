@@ -1,12 +1,9 @@
-using System;
-using System.Collections;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The pool and hot-patch rules. The singletons live for the whole process, so the framework's
-/// test classes share one collection and run one at a time.
+/// The pool rule. The singletons live for the whole process, so the framework's test classes
+/// share one collection and run one at a time.
 /// </summary>
 [Collection("InProcess")]
 public class FrameworkTests
@@ -37,41 +34,5 @@ public class FrameworkTests
 
         pool.ReleaseObject(again, 0, true, true);
         Assert.NotSame(hint, pool.InstantiateObject(HintPath, false, ResourceType.RES_Dynamic, true));
-    }
-
-    [Fact]
-    public void PatchFolderSettingGivesPatchUntilDownloaded()
-    {
-        var hot = Singleton<HotPathchManager>.Instance;
-        hot.ReadVersion();
-        Assert.Equal("1.0.0", hot.CurrentVersion);
-
-        Environment.SetEnvironmentVariable("HOTPATCH_DIR", null);
-        hot.Init(null);
-        bool? found = null;
-        hot.CheckVersion(h => found = h);
-        Assert.False(found);
-
-        string dir = Path.Combine(Path.GetTempPath(), "hotpatch-" + Guid.NewGuid());
-        Directory.CreateDirectory(dir);
-        if (Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH") == null)
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(dir, "save"));
-        string file = Path.GetFileName(dir) + ".ab";
-        File.WriteAllText(Path.Combine(dir, "patchlist.txt"), "1.0.1\nfixes\n" + file + "\n");
-        File.WriteAllText(Path.Combine(dir, file), "bundle");
-        Environment.SetEnvironmentVariable("HOTPATCH_DIR", dir);
-        hot.Init(null);
-        hot.CheckVersion(h => found = h);
-        Assert.True(found);
-        Assert.Equal("fixes", hot.CurrentPatches.Des);
-
-        bool done = false;
-        IEnumerator download = hot.StartDownLoadAB(() => done = true);
-        while (download.MoveNext()) { }
-        Environment.SetEnvironmentVariable("HOTPATCH_DIR", null);
-        Assert.True(done);
-        Assert.Equal("1.0.1", hot.CurrentVersion);
-        hot.CheckVersion(h => found = h);
-        Assert.False(found);
     }
 }

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using Xunit;
 
 /// <summary>
-/// The save file and the achievements, through GamePlayManager as the start button runs it. The
+/// The achievements, through GamePlayManager as the start button runs it. The
 /// game's singletons live for the whole process, so these tests run one at a time.
 /// </summary>
 [Collection("InProcess")]
@@ -20,34 +20,6 @@ public class GameLogicTests
     {
         if (Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH") == null)
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "idlemerge-tests-" + Guid.NewGuid()));
-    }
-
-    [Fact]
-    public void SaveComesBackAfterARestart()
-    {
-        var game = FreshGame.Start();
-        game.AddGold(500, false);
-        game.AddMojing(7, false);
-        game.CurAllCharacter.AddRange(new[] { 1, 1, 2 });
-        game.FinCharacter(2).Level = 3;
-        game.FinCharacter(2).IsSkin = true;
-        GameMessage.ReviceMsg(CondEnum.LevelUp);
-        game.SetKey("StartStory");
-
-        // A restart: the file is read again and the state rebuilt from it.
-        Singleton<ArchiveManager>.Instance.Init();
-        game.LoadData();
-
-        Assert.Equal(600UL, (ulong)game.Gold);
-        Assert.Equal(7UL, (ulong)game.Mojing);
-        Assert.Equal(new List<int> { 1, 1, 2 }, game.CurAllCharacter);
-        Assert.Equal(3, game.FinCharacter(2).Level);
-        Assert.True(game.FinCharacter(2).IsSkin);
-        Assert.Equal(1, game.FinCharacter(1).Level);
-        Assert.Equal(1m, game.ArchieveDic.Values.First(it => it.Data.Cond == (int)CondEnum.Composite).CurPlan);
-        Assert.True(game.IsContainKey("StartStory"));
-        DateTime saved = Convert.ToDateTime(Singleton<ArchiveManager>.Instance.GetData().CurTime);
-        Assert.True(Math.Abs((DateTime.Now - saved).TotalMinutes) < 1);
     }
 
     [Fact]

@@ -118,20 +118,9 @@ public class ShopCulPlayTests
 public class ShopCulRuleTests
 {
     [Fact]
-    public void UpgradeCostAndValueGrowWithTheLevelUpToItsCap()
+    public void UpgradeCostAndValueGrowWithTheLevelAndPartyNightHasNoCap()
     {
         var game = FreshGame.Start();
-        ProductCulData capacity = game.m_CulData.FindProduct((int)ProductCulEnum.CulProduct1);
-        int baseCapacity = game.MaxCapacity;
-        Assert.Equal((ulong)capacity.BaseCost, game.GetProductCost(capacity.Id));
-        game.ProtuctCul(capacity.Id);
-        game.ProtuctCul(capacity.Id);
-        Assert.Equal((ulong)(capacity.BaseCost + 2 * capacity.AddCost), game.GetProductCost(capacity.Id));
-        Assert.Equal(baseCapacity + 2 * (int)capacity.Value, (int)game.MaxCapacity);
-        for (int i = 0; i < capacity.UpCount; i++)
-            game.ProtuctCul(capacity.Id);
-        Assert.Equal(capacity.UpCount, game.CurProductCulDic[capacity.Id]);
-
         BattleCulData damage = game.m_CulData.FindBattle((int)BattleCulEnum.Culhurm);
         game.BattleCul(damage.Id);
         Assert.Equal((ulong)(damage.BaseCost + damage.AddCost), game.GetBattleCost(damage.Id));

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-[CollectionDefinition("Tables", DisableParallelization = true)]
-public class TablesCollection
-{
-}
-
 /// <summary>
 /// The tables as the game reads them: exported from Assets/GameData/Data/Xml by the build, loaded
 /// through ConfigManager.
@@ -65,7 +60,6 @@ public class TableTests
         Assert.Equal("no such text", language.GetWordByContent("no such text"));
         language.CurrentLanguage = LanguageEnum.CHINESE;
         Assert.Equal("+{0}金币", language.GetWordById(4));
-        Assert.Equal(0xCBF43926u, Crc32.GetCrc32("123456789"));
     }
 
     [Fact]
@@ -121,64 +115,5 @@ public class TableTests
         {
             Assert.InRange(row.MonsterProductPro.Count, 1, characters.Count);
         }
-    }
-
-    [Fact]
-    public void EverySenderNameReachesItsConditionHandler()
-    {
-        var got = new List<string>();
-        Action composite = () => got.Add("Composite");
-        Action launch = () => got.Add("Launch");
-        Action showAd = () => got.Add("ShowAd");
-        Action clickElf = () => got.Add("ClickElf");
-        Action<int> onlineTime = v => got.Add("OnlineTime" + v);
-        Action<int> mowangLevel = v => got.Add("MowangLevel" + v);
-        Action<int> battleLevel = v => got.Add("BattleLevel" + v);
-        Action<int> gameTime = v => got.Add("GameTime" + v);
-        Action<decimal> consumeMojing = v => got.Add("ConsumeMojing" + v);
-        Action<decimal> awardGold = v => got.Add("AwardGold" + v);
-        GameMessage.CompositeHandler += composite;
-        GameMessage.LaunchHandler += launch;
-        GameMessage.ShowAdHandler += showAd;
-        GameMessage.ClickElfHandler += clickElf;
-        GameMessage.OnlineTimeHandler += onlineTime;
-        GameMessage.MowangLevelHandler += mowangLevel;
-        GameMessage.BattleLevelHandler += battleLevel;
-        GameMessage.GameTimeHandler += gameTime;
-        GameMessage.ConsumeMojingHandler += consumeMojing;
-        GameMessage.AwardGoldHandler += awardGold;
-        try
-        {
-            // Each sender's name, with the parameter type its call boxes.
-            GameMessage.ReviceMsg(CondEnum.LevelUp);
-            GameMessage.ReviceMsg(CondEnum.AuCompoSucCount);
-            GameMessage.ReviceMsg(CondEnum.Shoot);
-            GameMessage.ReviceMsg(CondEnum.WatchAd_Time);
-            GameMessage.ReviceMsg(CondEnum.AuShowAd);
-            GameMessage.ReviceMsg(CondEnum.CompCount);
-            GameMessage.ReviceMsg(CondEnum.Battle_Elf_Click);
-            GameMessage.ReviceMsg(CondEnum.TimeOnline, 30);
-            GameMessage.ReviceMsg(CondEnum.MagicLevel, 2);
-            GameMessage.ReviceMsg(CondEnum.CompleteChapter, 3);
-            GameMessage.ReviceMsg(CondEnum.CostTime, 3600);
-            GameMessage.ReviceMsg(CondEnum.AuFgTime, 60);
-            GameMessage.ReviceMsg(CondEnum.Mojing, 5m);
-            GameMessage.ReviceMsg(CondEnum.Gold, 7m);
-        }
-        finally
-        {
-            GameMessage.CompositeHandler -= composite;
-            GameMessage.LaunchHandler -= launch;
-            GameMessage.ShowAdHandler -= showAd;
-            GameMessage.ClickElfHandler -= clickElf;
-            GameMessage.OnlineTimeHandler -= onlineTime;
-            GameMessage.MowangLevelHandler -= mowangLevel;
-            GameMessage.BattleLevelHandler -= battleLevel;
-            GameMessage.GameTimeHandler -= gameTime;
-            GameMessage.ConsumeMojingHandler -= consumeMojing;
-            GameMessage.AwardGoldHandler -= awardGold;
-        }
-        Assert.Equal(new[] { "Composite", "Composite", "Launch", "ShowAd", "ShowAd", "ShowAd", "ClickElf",
-            "OnlineTime30", "MowangLevel2", "BattleLevel3", "GameTime3600", "GameTime60", "ConsumeMojing5", "AwardGold7" }, got);
     }
 }

@@ -15,7 +15,7 @@ namespace DG.Tweening
 
     public delegate void DOSetter<in T>(T pNewValue);
 
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Linear, OutQuad }
 
     public enum LoopType { Restart, Yoyo }
 
@@ -79,8 +79,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
                 default: return 1 - (1 - t) * (1 - t);
             }
         }

@@ -1,39 +1,14 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity), which plays skeletal animations: no skeleton is
-// drawn here; a SkeletonAnimation keeps the animation set on each track, its time scale and its
-// skeleton's facing (ScaleX).
-using System.Collections.Generic;
+// drawn or animated here; a SkeletonAnimation keeps its time scale and its skeleton's facing (ScaleX).
 using UnityEngine;
 
 namespace Spine
 {
-    public class Animation
-    {
-        public Animation(string name) { Name = name; }
-
-        public string Name { get; private set; }
-    }
-
-    public class TrackEntry
-    {
-        public int TrackIndex { get; internal set; }
-        public Animation Animation { get; internal set; }
-        public bool Loop { get; set; }
-    }
-
+    // The animation set would play on its track; nothing is drawn here, so nothing is kept.
     public class AnimationState
     {
-        private readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
-
-        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        public void SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = new TrackEntry { TrackIndex = trackIndex, Animation = new Animation(animationName), Loop = loop };
-            tracks[trackIndex] = entry;
-            return entry;
-        }
-
-        public void ClearTracks()
-        {
-            tracks.Clear();
         }
     }
 
@@ -76,14 +51,6 @@ namespace Spine.Unity
         {
             base.Initialize();
             state = new Spine.AnimationState();
-        }
-
-        // Empties every track; the skeleton keeps its facing.
-        public override void ClearState()
-        {
-            base.ClearState();
-            if (state != null)
-                state.ClearTracks();
         }
     }
 }

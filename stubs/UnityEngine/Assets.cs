@@ -35,17 +35,16 @@ namespace UnityEngine
             string ext = Path.GetExtension(path).ToLowerInvariant();
             string file = Path.Combine(ProjectRoot, path);
             bool image = images.Contains(ext);
-            string key = path + (image && type == typeof(Texture2D) ? "|texture" : "");
-            if (!cache.TryGetValue(key, out Object asset) || !Object.Alive(asset))
+            if (!cache.TryGetValue(path, out Object asset) || !Object.Alive(asset))
             {
                 string name = Path.GetFileNameWithoutExtension(path);
-                if (image) asset = type == typeof(Texture2D) ? new Texture2D { name = name } : new Sprite { name = name };
+                if (image) asset = new Sprite { name = name };
                 else if (sounds.Contains(ext)) asset = new AudioClip { name = name };
                 else if (!File.Exists(file)) return null;
                 else if (ext == ".prefab") asset = Prefab.Load(file, path);
                 else if (texts.Contains(ext)) asset = new TextAsset(name, File.ReadAllBytes(file));
                 else return null;
-                cache[key] = asset;
+                cache[path] = asset;
             }
             return type.IsInstanceOfType(asset) ? asset : null;
         }
@@ -53,8 +52,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // Looks in Assets/Resources/ for the name with any asset extension; art and sound asked
-        // for by type are blank placeholders whether or not a file is there.
+        // Looks in Assets/Resources/ for the name with any asset extension.
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         static Object Load(string path, Type type)
@@ -63,8 +61,6 @@ namespace UnityEngine
             foreach (string ext in Assets.extensions)
                 if (File.Exists(Path.Combine(Assets.ProjectRoot, basePath + ext)))
                     return Assets.Load(basePath + ext, type);
-            if (type == typeof(Sprite) || type == typeof(Texture2D)) return Assets.Load(basePath + ".png", type);
-            if (type == typeof(AudioClip)) return Assets.Load(basePath + ".mp3", type);
             return null;
         }
     }

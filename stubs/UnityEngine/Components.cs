@@ -143,8 +143,6 @@ namespace UnityEngine
     }
 
     public sealed class Sprite : Object { }
-    public sealed class Texture2D : Object { }
-
     public sealed class AudioClip : Object
     {
         // Clips are blank placeholders: they last no time.
@@ -168,19 +166,10 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying => playing && (loop || clip != null && Time.unscaledTime - startedAt <= clip.length);
 
         public void Play() { playing = true; startedAt = Time.unscaledTime; }
-        public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-
-        internal override void OnEngineEnable(bool on)
-        {
-            if (on && playOnAwake && clip != null) Play();
-            if (!on) Stop();
-        }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class Collider : Component { }
@@ -201,16 +190,6 @@ namespace UnityEngine
             Vector3 s = transform.lossyScale;
             Vector2 d = point - Center;
             return Math.Abs(d.x) <= Math.Abs(m_Size.x * s.x) / 2 && Math.Abs(d.y) <= Math.Abs(m_Size.y * s.y) / 2;
-        }
-    }
-
-    public sealed class CircleCollider2D : Collider2D
-    {
-        float m_Radius = 0.5f;
-        internal override bool Holds(Vector2 point)
-        {
-            Vector3 s = transform.lossyScale;
-            return Vector2.Distance(point, Center) <= m_Radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
         }
     }
 

@@ -152,9 +152,6 @@ namespace UnityEngine
             }
         }
         public bool isActiveAndEnabled => m_Enabled && enabledNow && gameObject.activeInHierarchy;
-
-        // Engine components' own reaction to being enabled or disabled (no script messages).
-        internal virtual void OnEngineEnable(bool on) { }
     }
 
     public class MonoBehaviour : Behaviour

@@ -41,7 +41,6 @@ namespace UnityEngine
                     if (!go.activeInHierarchy) m.StopAllCoroutines();
                     Send(m, want ? "OnEnable" : "OnDisable");
                 }
-                else b.OnEngineEnable(want);
             }
             if (recurse)
                 foreach (Transform t in go.transformValue.children.ToArray()) Sync(t.gameObject);
@@ -137,7 +136,7 @@ namespace UnityEngine
                     if (c is Behaviour b && b.enabledNow)
                     {
                         b.enabledNow = false;
-                        if (b is MonoBehaviour m) { m.StopAllCoroutines(); Send(m, "OnDisable"); } else b.OnEngineEnable(false);
+                        if (b is MonoBehaviour m) { m.StopAllCoroutines(); Send(m, "OnDisable"); }
                     }
                     if (c is MonoBehaviour mb && mb.awoken) Send(mb, "OnDestroy");
                     c.destroyed = true;
@@ -159,7 +158,7 @@ namespace UnityEngine
                 {
                     if (!b.enabledNow) continue;
                     b.enabledNow = false;
-                    if (b is MonoBehaviour m) { m.StopAllCoroutines(); Send(m, "OnDisable"); } else b.OnEngineEnable(false);
+                    if (b is MonoBehaviour m) { m.StopAllCoroutines(); Send(m, "OnDisable"); }
                 }
             foreach (GameObject g in all)
                 foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToArray())

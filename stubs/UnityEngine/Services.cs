@@ -133,8 +133,7 @@ namespace UnityEngine
                     string[] f = line.Split('\t');
                     if (f.Length != 3) continue;
                     string key = Unescape(f[0]), v = Unescape(f[2]);
-                    prefs[key] = f[1] == "int" ? int.Parse(v, CultureInfo.InvariantCulture)
-                        : f[1] == "float" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                    prefs[key] = f[1] == "int" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
                 }
                 return prefs;
             }
@@ -153,7 +152,7 @@ namespace UnityEngine
             if (prefs == null) return;
             File.WriteAllLines(FilePath, prefs.Select(p =>
             {
-                string type = p.Value is int ? "int" : p.Value is float ? "float" : "string";
+                string type = p.Value is int ? "int" : "string";
                 return Escape(p.Key) + "\t" + type + "\t" + Escape(Convert.ToString(p.Value, CultureInfo.InvariantCulture));
             }));
         }
