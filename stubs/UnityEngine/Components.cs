@@ -143,6 +143,7 @@ namespace UnityEngine
     }
 
     public sealed class Sprite : Object { }
+
     public sealed class AudioClip : Object
     {
         // Clips are blank placeholders: they last no time.

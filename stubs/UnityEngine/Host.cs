@@ -81,7 +81,7 @@ namespace UnityEngine
         {
             Vector2 from = new Vector2(x1, y1), to = new Vector2(x2, y2);
             Collider2D pressed = Camera.main == null ? null : Physics2D.Raycast(Camera.main.ScreenToWorldPoint(from), Vector2.zero, float.PositiveInfinity, -1).collider;
-            var data = new PointerEventData(Runtime.live.OfType<EventSystem>().FirstOrDefault(e => e.isActiveAndEnabled)) { position = from };
+            PointerEventData data = Pointer(from);
             if (pressed != null) Send<IPointerDownHandler>(pressed.gameObject, h => h.OnPointerDown(data));
             Input.SetMouse(true, from);
             RunFrames(1);
@@ -117,8 +117,7 @@ namespace UnityEngine
             Selectable control = clicked?.GetComponent<Selectable>();
             if (control != null && (!control.IsActive() || !control.IsInteractable())) return false;
 
-            var data = new PointerEventData(Runtime.live.OfType<EventSystem>().FirstOrDefault(e => e.isActiveAndEnabled))
-                { position = ScreenPoint(target.transform) };
+            PointerEventData data = Pointer(ScreenPoint(target.transform));
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             RunSeconds(seconds);
             Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
@@ -126,6 +125,9 @@ namespace UnityEngine
             RunFrames(1);
             return true;
         }
+
+        static PointerEventData Pointer(Vector2 position) =>
+            new PointerEventData(Runtime.live.OfType<EventSystem>().FirstOrDefault(e => e.isActiveAndEnabled)) { position = position };
 
         // Topmost first: later siblings and their children before earlier ones, children before parents.
         static IEnumerable<GameObject> TopFirst(GameObject g)
