@@ -15,14 +15,15 @@ public class GuideRunTests
         string output = run.Play(new[] { "wait 10", "click StartBtn" }.Concat(Enumerable.Repeat("click NextBtn", 8)).Concat(new[]
         {
             "wait 6", "show", "click ProductBtn", "wait 0.5", "show", "click ProductBtn", "wait 1", "show",
-            // Guide 1's drag step, on the first minion: the second dragged onto nothing keeps it,
-            // however long it waits; the first onto the second merges them and ends it.
-            "#drag Character1(Clone)[2] 540,900", "wait 3", "show", "#drag Character1(Clone)[1] Character1(Clone)[2]", "wait 0.5", "show",
+            // Guide 1's drag step, on the first minion: the second dragged onto nothing (away from the
+            // first) keeps it, however long it waits; the second onto the first merges them and ends it.
+            // The later minion is dragged each time: where the two overlap, the pointer takes it.
+            "#drag Character1(Clone)[2] away:Character1(Clone)[1]", "wait 3", "show", "#drag Character1(Clone)[2] Character1(Clone)[1]", "wait 0.5", "show",
             // The first merge's dialog starts guide 2, the stock's end guide 3.
             "click ConfirmBtn", "wait 0.5", "show", "click ProductBtn", "click ProductBtn", "click ProductBtn", "wait 0.5", "show",
             "click YanjiuBtn", "wait 0.5", "show", "click CulUi/BackBtn",
             // The tier-3 pair's merge levels up; closing the level-up window starts guide 4; skip hides it.
-            "addgold 1000", "addchar 2", "addchar 2", "wait 1", "show", "#drag Character3(Clone)[1] Character3(Clone)[2]", "wait 0.5",
+            "addgold 1000", "addchar 2", "addchar 2", "wait 1", "show", "#drag Character3(Clone)[2] Character3(Clone)[1]", "wait 0.5",
             "click ConfirmBtn", "click LevelUpConfirmBtn", "wait 0.5", "show", "click Guide/Button", "show",
         }).ToArray());
         string[] shows = output.Split("> show");

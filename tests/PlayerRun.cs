@@ -12,7 +12,8 @@ using System.Threading;
 /// A line "#away SECONDS" is the test's own: once the lines before it have run, that much real time
 /// passes before the next (the time an app spends in the background). A line "#drag FROM TO" drags,
 /// once the lines before it have run, between two points of the last show: "Name[n]" is where the
-/// n-th scene object so named stands, "X,Y" a point in screen pixels (what a user sees and drags).
+/// n-th scene object so named stands, "away:Name[n]" a point 300 pixels across from it towards the
+/// middle of the screen, "X,Y" a point in screen pixels (what a user sees and drags).
 /// </summary>
 public sealed class PlayerRun
 {
@@ -77,11 +78,13 @@ public sealed class PlayerRun
 
     static string Point(string show, string end)
     {
-        Match named = Regex.Match(end, @"^(.+)\[(\d+)\]$");
+        Match named = Regex.Match(end, @"^(away:)?(.+)\[(\d+)\]$");
         if (!named.Success) return end.Replace(',', ' ');
-        var at = Regex.Matches(show, "scene " + Regex.Escape(named.Groups[1].Value) + " at (\\d+),(\\d+)");
-        Match it = at[int.Parse(named.Groups[2].Value) - 1];
-        return it.Groups[1].Value + " " + it.Groups[2].Value;
+        var at = Regex.Matches(show, "scene " + Regex.Escape(named.Groups[2].Value) + " at (\\d+),(\\d+)");
+        Match it = at[int.Parse(named.Groups[3].Value) - 1];
+        int x = int.Parse(it.Groups[1].Value);
+        if (named.Groups[1].Success) x += x < 540 ? 300 : -300;
+        return x + " " + it.Groups[2].Value;
     }
 
     static int Echoed(StringBuilder output)
