@@ -67,7 +67,7 @@ public class CulItem : BaseUItem
         // Combat skill 10 is re-formatted every frame because its text includes PartyNightTime.
         if (BattleCulData != null && BattleCulData.Id == 10)
         {
-            m_ContentTex.text = string.Format(Singleton<LanguageManager>.Instance.GetWordById(22), BattleCulData.Content, Singleton<GamePlayManager>.Instance.PartyNightTime);
+            m_ContentTex.text = string.Format(Singleton<LanguageManager>.Instance.GetWordById(22), Singleton<LanguageManager>.Instance.GetWordByContent(BattleCulData.Content), Singleton<GamePlayManager>.Instance.PartyNightTime);
         }
     }
 

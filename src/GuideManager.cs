@@ -474,8 +474,8 @@ public class GuideManager : Singleton<GuideManager>
                             m_AllGuideObjList.Add(handObj);
                         }
                     }
-                    // The listener is removed again by RemoveTarget only when the target's Canvas
-                    // was set through SetTarget.
+                    // The listener is removed again by RemoveTarget when the target's Canvas was
+                    // set through SetTarget, and by ObjectManager when the target goes back to its pool.
                     EventTriggerListener eventTrigger = EventTriggerManager.RegisterEvent(guideTargetObj.gameObject);
                     if (guideEvent.GuideTriType == GuideTriEnum.GuideTriTime)
                     {

@@ -121,10 +121,10 @@ public class ObjectManager : Singleton<ObjectManager>
     }
 
     /// <summary>
-    /// Pools obj, inactive, for the next InstantiateObject of its path: under its recycle root when
-    /// recycleParent. maxCacheCount 0 or destroyCache destroys it instead, and so does a pool of
-    /// that path already holding maxCacheCount objects (-1: no limit). An object not made here is
-    /// destroyed.
+    /// Pools obj, inactive and without the EventTriggerListener its last user registered, for the
+    /// next InstantiateObject of its path: under its recycle root when recycleParent. maxCacheCount
+    /// 0 or destroyCache destroys it instead, and so does a pool of that path already holding
+    /// maxCacheCount objects (-1: no limit). An object not made here is destroyed.
     /// </summary>
     public void ReleaseObject(GameObject obj, int maxCacheCount = -1, bool destroyCache = false, bool recycleParent = true, bool worldPositionStays = true)
     {
@@ -155,6 +155,12 @@ public class ObjectManager : Singleton<ObjectManager>
             return;
         }
         obj.SetActive(false);
+        // The next user registers its own events (no prefab authors a listener).
+        EventTriggerListener listener = obj.GetComponent<EventTriggerListener>();
+        if (listener != null)
+        {
+            UnityEngine.Object.Destroy(listener);
+        }
         if (recycleParent)
         {
             obj.transform.SetParent(obj.transform is RectTransform ? UIRecyclePool : RecyclePoolObj, worldPositionStays);

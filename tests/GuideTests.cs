@@ -21,7 +21,9 @@ public class GuideRunTests
             "#drag Character1(Clone)[2] away:Character1(Clone)[1]", "wait 3", "show", "#drag Character1(Clone)[2] Character1(Clone)[1]", "wait 0.5", "show",
             // The first merge's dialog starts guide 2, the stock's end guide 3.
             "click ConfirmBtn", "wait 0.5", "show", "click ProductBtn", "click ProductBtn", "click ProductBtn", "wait 0.5", "show",
-            "click YanjiuBtn", "wait 0.5", "show", "click CulUi/BackBtn",
+            "click YanjiuBtn", "wait 0.5", "show", "click CulUi/BackBtn", "wait 0.5", "show",
+            // The merge pooled the pointed minion and production handed it out again: its drag brings no guide back.
+            "#drag Character1(Clone)[1] away:Character1(Clone)[1]", "wait 1", "show",
             // The tier-3 pair's merge levels up; closing the level-up window starts guide 4; skip hides it.
             "addgold 1000", "addchar 2", "addchar 2", "wait 1", "show", "#drag Character3(Clone)[2] Character3(Clone)[1]", "wait 0.5",
             "click ConfirmBtn", "click LevelUpConfirmBtn", "wait 0.5", "show", "click Guide/Button", "show",
@@ -45,13 +47,14 @@ public class GuideRunTests
         Assert.Matches("Guide/DownHand\\(Clone\\) image at 180,4[12]\\d", shows[7]);
         Assert.Contains("ui UiRoot/WndRoot/CulUi/BackBtn button", shows[8]);
         Assert.DoesNotContain("UiRoot/Guide", shows[8]);
-        Assert.Contains("Guide/Text text \"You leveled up! Go invade the humans' lands!\"", shows[10]);
-        Assert.Matches("Guide/DownHand\\(Clone\\) image at 900,4[12]\\d", shows[10]);
-        Assert.DoesNotContain("UiRoot/Guide", shows[11]);
+        Assert.DoesNotContain("UiRoot/Guide", shows[10]);
+        Assert.Contains("Guide/Text text \"You leveled up! Go invade the humans' lands!\"", shows[12]);
+        Assert.Matches("Guide/DownHand\\(Clone\\) image at 900,4[12]\\d", shows[12]);
+        Assert.DoesNotContain("UiRoot/Guide", shows[13]);
 
         // The next start: each guide has run once.
         output += run.Play("wait 10", "click StartBtn", "wait 4", "show");
-        Assert.DoesNotContain("UiRoot/Guide", output.Split("> show")[12]);
+        Assert.DoesNotContain("UiRoot/Guide", output.Split("> show")[14]);
         Assert.DoesNotContain("Exception", output);
     }
 }

@@ -74,7 +74,8 @@ public class ShopCulPlayTests
         // The next start, with the guide done: held, a row repeats until the crystals run out.
         output += run.Play("wait 10", "click StartBtn", "wait 4", "click YanjiuBtn", "wait 1", "click ProductTog",
             "hold CulItem(Clone)[2]/UpBtn 3", "show",
-            "addmojing 500", "click BattleTog", "click CulItem(Clone)[11]/UpBtn", "click CulUi/BackBtn", "wait 1", "show");
+            "addmojing 550", "click BattleTog", "click CulItem(Clone)[10]/UpBtn", "wait 1", "show",
+            "click CulItem(Clone)[11]/UpBtn", "click CulUi/BackBtn", "wait 1", "show");
 
         string[] shows = Shows(output);
         // A character: four of it on the field and its gold cost; the level and attack rise.
@@ -105,8 +106,10 @@ public class ShopCulPlayTests
         // Eight or nine levels of 10, 20, 30... from the crystals left.
         Assert.Matches("CulItem\\(Clone\\)/ContentTex text \"Production time -(40|45)%\"", shows[6]);
         Assert.Contains("HintItem(Clone)/ContentTex text \"Not enough crystals.\"", shows[6]);
+        // Party Night bought in an English game: its row counts down under its English name.
+        Assert.Matches("CulItem\\(Clone\\)/ContentTex text \"Party Night: 1[78]\\ds left\"", shows[7]);
         // The experience potion takes the level well past 30.
-        Assert.Contains("MainUi/Top/LevelText text \"310\"", shows[7]);
+        Assert.Contains("MainUi/Top/LevelText text \"310\"", shows[8]);
         Assert.DoesNotContain("Exception", output);
     }
 }
