@@ -215,7 +215,9 @@ public class BattleManager : Singleton<BattleManager>
                 }
                 else
                 {
+                    // The last stage of the last level ends the run: no wave follows the result.
                     Fail(true);
+                    return;
                 }
             }
             else

@@ -112,11 +112,10 @@ public class BattleUi : Window
         // Freezes the result countdown so the window cannot close itself while the ad plays;
         // CloseAd clears it.
         m_IsPauseTime = true;
-        // Ad-free players get the reward at once but are still counted as having watched an ad.
+        // Ad-free players get the reward at once but are still counted, in WaitAward, as having
+        // watched an ad.
         if (Singleton<GamePlayManager>.Instance.IsNoAd())
         {
-            GameMessage.ReviceMsg(CondEnum.WatchAd_Time);
-            Singleton<GamePlayManager>.Instance.ShowAdCount++;
             CloseAd();
         }
         else

@@ -123,22 +123,21 @@ public class Character
         }
         if (have < need)
         {
-            // The hint shows need + 1 rather than need.
-            GameGlobalManager.OpenHint(string.Format(Singleton<LanguageManager>.Instance.GetWordById(331), need + 1));
+            GameGlobalManager.OpenHint(string.Format(Singleton<LanguageManager>.Instance.GetWordById(331), need));
             return;
         }
         AttributeAdditionData data = Singleton<ConfigManager>.Instance.GetDataByClassName<AttributeAdditionData>();
-        // Sums the bonus rows for this quality whose level is below the current level. These rows
-        // are flagged found after the upgrade.
-        var list = data.list.FindAll(it => it.Quality == Data.Quality && it.Level < Level);
+        // Sums the bonus rows for this quality whose level is below the current level and that no
+        // earlier upgrade has paid. These rows are flagged found after the upgrade.
+        var list = data.list.FindAll(it => it.Quality == Data.Quality && it.Level < Level && it.IsFind == 0);
         float value = 0;
         foreach(var c in list)
         {
             value += c.Value;
         }
         int count = 0;
-        // Runs 3 + Level passes. Each pass may remove one matching id and one behavior of this
-        // character, and pays crystals for an undiscovered result or otherwise spawns a new
+        // Runs 3 + Level passes. Each pass removes one copy of this character, its id and its
+        // behavior, and pays crystals for an undiscovered result or otherwise spawns a new
         // character.
         for (int i = 0; i < 3 + Level; i ++)
         {
@@ -156,7 +155,7 @@ public class Character
 
             foreach(int c in Singleton<GamePlayManager>.Instance.CurAllCharacter)
             {
-                if (c == charBase.Id)
+                if (c == Data.Id)
                 {
                     have--;
                     // The break right after Remove exits the loop before the modified list is

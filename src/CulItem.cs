@@ -135,7 +135,7 @@ public class CulItem : BaseUItem
         // Production and combat cards hide these toggle rows, so a reused hero card must show them
         // again.
         m_LockTog.transform.parent.gameObject.SetActive(true);
-        m_NoBattleTog.gameObject.SetActive(true);
+        m_NoBattleTog.transform.parent.gameObject.SetActive(true);
         m_LockTog.isOn = Character.LockAutoCom;
         m_NoBattleTog.isOn = !Character.IsNoBattle;
         m_NameTex.text = Character.Data.Name;

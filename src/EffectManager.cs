@@ -103,7 +103,7 @@ public class EffectManager : Singleton<EffectManager>
 
         //同步异步加载不同方式
         if (bAsync)
-            Singleton<ObjectManager>.Instance.InstantiateObjectAsync(path, OnEffectLoadFinish, lPriority, ResourceType.RES_Dynamic, false, effectNode, m_EffectInstanceID);
+            Singleton<ObjectManager>.Instance.InstantiateObjectAsync(path, OnEffectLoadFinish, lPriority, ResourceType.RES_Dynamic, false, effectNode, m_EffectInstanceID, common);
         else
         {
             GameObject effobj = Singleton<ObjectManager>.Instance.InstantiateObject(path, true, ResourceType.RES_Sound, true);
@@ -131,16 +131,18 @@ public class EffectManager : Singleton<EffectManager>
             return;
         }
 
-        effetNode.m_Obj = EffObj;
-
         // If the key is gone, FinishEffect ran while loading and already recycled the node, so
-        // only the loaded object is released here.
+        // only the loaded object is released here, as the creating call's common flag (param3)
+        // says.
         if (m_AllEffectNodes.ContainsKey(instanceID))
+        {
+            effetNode.m_Obj = EffObj;
             m_AllEffectNodes[instanceID] = effetNode;
+        }
         else
         {
             //特效加完却被取消了！！！
-            if (effetNode.m_bCommon)
+            if ((bool)param3)
                 Singleton<ObjectManager>.Instance.ReleaseObject(EffObj, -1, false, true);
             else
                 Singleton<ObjectManager>.Instance.ReleaseObject(EffObj, 0, true, true);
@@ -318,13 +320,14 @@ public class EffectManager : Singleton<EffectManager>
                 MonoSingleton<SoundManager>.Instance.PlayEffectSound(effobj.GetInstanceID(), effectProp.SoundName);
 
             // The map is keyed by Unity instance id, matching what FinishEffect(GameObject) looks
-            // up; a null effobj throws here and is only logged, leaving the node out of both the
-            // map and the pool.
+            // up; a null effobj throws here and is logged, and the node goes back to the pool.
             m_ControlEffectNodes[effobj.GetInstanceID()] = effectNode;
         }
         catch (System.Exception e)
         {
             Debug.LogError("m_ControlEffectNodes" + e.ToString());
+            effectNode.ReSet();
+            m_EffectNodePool.Recycle(effectNode);
         }
 
 
@@ -426,8 +429,6 @@ public class EffectManager : Singleton<EffectManager>
 
             if (effetNode.m_bCommon)
             {
-                // The node is removed from the map but not reset or returned to the pool on this
-                // path.
                 Singleton<ObjectManager>.Instance.ReleaseObject(obj, -1, false, true);
             }
             else
@@ -436,6 +437,8 @@ public class EffectManager : Singleton<EffectManager>
             }
 
             m_ControlEffectNodes.Remove(objID);
+            effetNode.ReSet();
+            m_EffectNodePool.Recycle(effetNode);
             return;
         }
 

@@ -20,6 +20,7 @@ public class EffectNode
         m_ParentTrs = null;
         m_bCommon = false;
         m_Pos = Vector3.zero;
+        m_Scale = 1.0f;
         m_Mirror = false;
     }
 }

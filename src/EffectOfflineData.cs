@@ -144,7 +144,7 @@ public class EffectOfflineData : OfflineData
     /// </summary>
     public override void ResetProperties(bool recoverPos = true)
     {
-        base.ResetProperties(true);
+        base.ResetProperties(recoverPos);
 
         // A null or too-short snapshot array throws here. The remaining restores are skipped and
         // only the log line is written.

@@ -123,6 +123,11 @@ public class GameMapManager : Singleton<GameMapManager>
 
             //允许切换场景
             asyncScene.allowSceneActivation = true;
+            // The flag and the callbacks wait until the scene has activated and its objects exist.
+            while (!asyncScene.isDone)
+            {
+                yield return new WaitForEndOfFrame();
+            }
 
             //设置场景切换完毕
             m_bAlreadyLoadScene = true;

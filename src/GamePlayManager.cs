@@ -1861,6 +1861,7 @@ public class GamePlayManager : Singleton<GamePlayManager>
                         break;
                     }
                     
+                    ReduceGold((ulong)charBase.UpGold);
                     CurAllCharacter.Remove(charBase.Id);
                     CurAllCharacter.Remove(charBase.Id);
                     charIndex++;

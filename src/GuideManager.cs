@@ -285,9 +285,10 @@ public class GuideManager : Singleton<GuideManager>
                 if (guideTargetObj == null)
                 {
                     Debug.LogError("未找到引导对象：" + guideTargetData.Path);
-                    // A missing target ends the whole guide, but the foreach goes on to the
-                    // remaining targets of this event.
+                    // A missing target ends the whole guide, with none of this event's remaining
+                    // targets set up.
                     FinishGuide(guide);
+                    yield break;
                 }
                 else
                 {
@@ -479,8 +480,8 @@ public class GuideManager : Singleton<GuideManager>
                     EventTriggerListener eventTrigger = EventTriggerManager.RegisterEvent(guideTargetObj.gameObject);
                     if (guideEvent.GuideTriType == GuideTriEnum.GuideTriTime)
                     {
-                        // Timer trigger: after Time seconds, send pointer-up if Revert is set,
-                        // then run the next step.
+                        // Timer trigger: after Time seconds, send pointer-up if Revert is set;
+                        // after the last target, run the next step.
                         yield return new WaitForSeconds(guideEvent.Time);
                         if (guideEvent.Revert)//模拟触发弹起事件
                         {
@@ -496,7 +497,8 @@ public class GuideManager : Singleton<GuideManager>
                                 }
                             }
                         }
-                        MonoSingleton<GuideStart>.Instance.StartCoroutine(StartEvent(guide));
+                        if (guideTargetData == guideTargetDataList[guideTargetDataList.Count - 1])
+                            MonoSingleton<GuideStart>.Instance.StartCoroutine(StartEvent(guide));
                     }
                     else if (guideEvent.GuideTriType == GuideTriEnum.GuideTriAni)
                     {
@@ -534,7 +536,8 @@ public class GuideManager : Singleton<GuideManager>
                         {
                             yield return new WaitForSeconds(guideEvent.Time);
                             eventTrigger.onClick = null;
-                            MonoSingleton<GuideStart>.Instance.StartCoroutine(StartEvent(guide));
+                            if (guideTargetData == guideTargetDataList[guideTargetDataList.Count - 1])
+                                MonoSingleton<GuideStart>.Instance.StartCoroutine(StartEvent(guide));
                         }
                     }
                     else if (guideEvent.GuideTriType == GuideTriEnum.GuideTriEnter)
@@ -549,7 +552,8 @@ public class GuideManager : Singleton<GuideManager>
                         {
                             yield return new WaitForSeconds(guideEvent.Time);
                             eventTrigger.onEnter = null;
-                            MonoSingleton<GuideStart>.Instance.StartCoroutine(StartEvent(guide));
+                            if (guideTargetData == guideTargetDataList[guideTargetDataList.Count - 1])
+                                MonoSingleton<GuideStart>.Instance.StartCoroutine(StartEvent(guide));
                         }
                     }
                     else if (guideEvent.GuideTriType == GuideTriEnum.GuideTriDrag)
@@ -587,7 +591,8 @@ public class GuideManager : Singleton<GuideManager>
                             eventTrigger.onEndDrag = null;
                             eventTrigger.onExit = null;
                             eventTrigger.onUp = null;
-                            MonoSingleton<GuideStart>.Instance.StartCoroutine(StartEvent(guide));
+                            if (guideTargetData == guideTargetDataList[guideTargetDataList.Count - 1])
+                                MonoSingleton<GuideStart>.Instance.StartCoroutine(StartEvent(guide));
                         }
                     }
                 }
@@ -636,13 +641,18 @@ public class GuideManager : Singleton<GuideManager>
     }
 
     /// <summary>
-    /// This stops every step coroutine, including the one that called it. Target canvases and hands
-    /// from the last step are not restored here. That only happens at the start of the next
-    /// StartEvent.
+    /// This stops every step coroutine, including the one that called it, and restores the target
+    /// canvases and releases the hands of the last step, as the next StartEvent would.
     /// </summary>
     void FinishGuide(GuideStruct guide)
     {
         MonoSingleton<GuideStart>.Instance.StopAllCoroutines();
+        foreach (GuideTarget guideTarget in m_AllTargetList)
+        {
+            RemoveTarget(guideTarget);
+        }
+        m_AllTargetList.Clear();
+        DestoryAllObject();
         IsGuide = false;
         m_CurIndex = 0;
         if (IsGuide == false)

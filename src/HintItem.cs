@@ -18,7 +18,7 @@ public class HintItem : BaseUItem
         m_ContentTex.text = text;
         rectTransform = transform as RectTransform;
         // Rises for 2 s, fades over 0.3 s, then returns to the pool.
-        rectTransform.DOAnchorPosY(rectTransform.position.y + 60f, 2f).OnComplete(() => {
+        rectTransform.DOAnchorPosY(rectTransform.anchoredPosition.y + 60f, 2f).OnComplete(() => {
             m_CanvasGroup.DOFade(0.2f, 0.3f).OnComplete(FinishMove);
         });
     }

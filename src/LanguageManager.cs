@@ -66,7 +66,7 @@ public class LanguageManager : Singleton<LanguageManager>
                    // The translation is unescaped with "&amp;" restored after the other entities,
                    // so a literal "&lt;" in the text does not turn into "<".
                    return  textBase.Traditional.Replace("&lt;", "<").
-                        Replace("&gt;", ">").Replace("&#xA;", Environment.NewLine).Replace("&amp;", "&").Replace("&quot;", "\"");
+                        Replace("&gt;", ">").Replace("&#xA;", Environment.NewLine).Replace("&quot;", "\"").Replace("&amp;", "&");
                 }
                 else
                 {
@@ -78,7 +78,7 @@ public class LanguageManager : Singleton<LanguageManager>
                 if (string.IsNullOrEmpty(textBase.English) == false)
                 {
                     return textBase.English.Replace("&lt;", "<").
-                        Replace("&gt;", ">").Replace("&#xA;", Environment.NewLine).Replace("&amp;", "&").Replace("&quot;", "\"");
+                        Replace("&gt;", ">").Replace("&#xA;", Environment.NewLine).Replace("&quot;", "\"").Replace("&amp;", "&");
                 }
                 else
                 {
@@ -109,7 +109,7 @@ public class LanguageManager : Singleton<LanguageManager>
                 if (string.IsNullOrEmpty(textBase.Traditional) == false)
                 {
                     return textBase.Traditional.Replace("&lt;", "<").
-                        Replace("&gt;", ">").Replace("&#xA;", Environment.NewLine).Replace("&amp;", "&").Replace("&quot;", "\"");
+                        Replace("&gt;", ">").Replace("&#xA;", Environment.NewLine).Replace("&quot;", "\"").Replace("&amp;", "&");
                 }
                 else
                 {
@@ -121,7 +121,7 @@ public class LanguageManager : Singleton<LanguageManager>
                 if (string.IsNullOrEmpty(textBase.English) == false)
                 {
                     return textBase.English.Replace("&lt;", "<").
-                        Replace("&gt;", ">").Replace("&#xA;", Environment.NewLine).Replace("&amp;", "&").Replace("&quot;", "\"");
+                        Replace("&gt;", ">").Replace("&#xA;", Environment.NewLine).Replace("&quot;", "\"").Replace("&amp;", "&");
                 }
                 else
                 {

@@ -12,11 +12,11 @@ public class LevelUpUi : Window
     }
 
     /// <summary>
-    /// While this popup is itself showing, the check is false, so Escape does nothing here.
+    /// While this popup is showing, Escape closes it, as its confirm button does.
     /// </summary>
     public override void Update()
     {
-        if (!UiManager.Instance.IsShowWindow("LevelUpUi.prefab"))
+        if (UiManager.Instance.IsShowWindow("LevelUpUi.prefab"))
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {

@@ -43,12 +43,12 @@ public class SettingUi : Window
         AddButtonClickListener(m_Panel.m_PlayerInfoBtn, () =>
          {
              m_Panel.m_PlayerInfoDetailPanel.SetActive(true);
-             // The label only reflects whether the device check succeeded: the success callback
-             // sets the verified text whatever isAdult is, and any error sets the unverified text.
+             // The success callback sets the text from isRealNameVerified, whatever isAdult is,
+             // and any error sets the unverified text.
              ByteDance.Union.LGSDKDevKit.RealNameService.CheckDeviceRealName(delegate (bool isRealNameVerified, bool isAdult)
              {
                  //实名验证成功
-                 m_Panel.m_RenzhengText.text = "已认证";
+                 m_Panel.m_RenzhengText.text = isRealNameVerified ? "已认证" : "未认证";
 
              }, delegate (int Errno, string ErrMsg)
              {

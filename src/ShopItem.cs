@@ -155,9 +155,8 @@ public class ShopItem : BaseUItem
             m_NextDes.text = string.Format(Singleton<LanguageManager>.Instance.GetWordById(30), nextShowCount - useCount)
                 + string.Format(Singleton<LanguageManager>.Instance.GetWordByContent(Data.Name).Replace("{", "<color=#DC143C>{").Replace("}", "}</color>"), nextLevel / 60);
             m_TimeTex.gameObject.SetActive(true);
-            // Unlike the tier check above, this test does not exclude a ShowCount4 of 0, so in
-            // that case word 29 always replaces the next-level text.
-            if (useCount >= Data.ShowCount4)
+            // As in the tier check above, a ShowCount4 of 0 is an unused tier, not the top one.
+            if (useCount >= Data.ShowCount4 && Data.ShowCount4 != 0)
             {
                 m_NextDes.text = Singleton<LanguageManager>.Instance.GetWordById(29);
             }
@@ -169,7 +168,7 @@ public class ShopItem : BaseUItem
             m_NextDes.text = string.Format(Singleton<LanguageManager>.Instance.GetWordById(30), nextShowCount - useCount)
                 + string.Format(Singleton<LanguageManager>.Instance.GetWordByContent(Data.Name).Replace("{", "<color=#DC143C>{").Replace("}", "}</color>"), nextLevel);
             m_TimeTex.gameObject.SetActive(false);
-            if (useCount >= Data.ShowCount4)
+            if (useCount >= Data.ShowCount4 && Data.ShowCount4 != 0)
             {
                 m_NextDes.text = Singleton<LanguageManager>.Instance.GetWordById(29);
             }

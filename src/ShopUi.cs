@@ -81,8 +81,6 @@ public class ShopUi : Window
         {
             if (Singleton<GamePlayManager>.Instance.IsNoAd())
             {
-                GameMessage.ReviceMsg(CondEnum.ShowAd);
-                Singleton<GamePlayManager>.Instance.ShowAdCount++;
                 ShowAdFinish(shopBase);
             }
             else

@@ -118,6 +118,9 @@ public class TimerInfo
         m_fStartTickTime = -1f;
         m_fLastPauseTime = -1;
         m_fPausedTime = 0;
+        // A pooled timer may have been a fast timer; its next user's timer is not auto-destroyed.
+        m_bAutoDestroy = false;
+        m_bChangeSceneDestroy = false;
     }
 
     internal void Tick(float curtime)
@@ -276,21 +279,13 @@ public class TimerManager : Singleton<TimerManager>
             {
                 try
                 {
-                    // The action receives the seconds since the last tick, less the accumulated
-                    // pause time.
+                    // The action receives the seconds since the last tick, less the time paused
+                    // since then: the last tick is kept on the clock less the accumulated pause.
                     float interval = Time.realtimeSinceStartup - timer.LastTickTime - timer.PausedTime;
-                    timer.Tick(Time.realtimeSinceStartup);
+                    timer.Tick(Time.realtimeSinceStartup - timer.PausedTime);
                     if (timer.TimerTickAction != null)
                     {
                         timer.TimerTickAction(interval, timer.ParaList);
-                    }
-                    if (timer.TickCount == timer.MaxTickCount)
-                    {
-                        StopTimer(timer);
-                        if (timer.AutoDestroy)
-                        {
-                            ReleaseTimer(timer);
-                        }
                     }
                 }
                 catch (Exception e)
@@ -298,6 +293,20 @@ public class TimerManager : Singleton<TimerManager>
                     // An exception from one action is logged so the remaining timers still update
                     // this frame.
                     Debug.LogException(e);
+                }
+                finally
+                {
+                    // Checked even when the action threw, so the timer still stops at its count.
+                    if (timer.TickCount == timer.MaxTickCount)
+                    {
+                        StopTimer(timer);
+                        // The removal shifts the list back one, so the next timer is not skipped.
+                        i--;
+                        if (timer.AutoDestroy)
+                        {
+                            ReleaseTimer(timer);
+                        }
+                    }
                 }
             }
         }
