@@ -158,9 +158,8 @@ public class Character
                 if (c == Data.Id)
                 {
                     have--;
-                    // The break right after Remove exits the loop before the modified list is
-                    // enumerated again.
-                    Singleton<GamePlayManager>.Instance.CurAllCharacter.Remove(c);
+                    // RemoveCharacter takes the id off the list with its behavior. The break right
+                    // after it exits the loop before the modified list is enumerated again.
                     Singleton<GamePlayManager>.Instance.RemoveCharacter(Singleton<GamePlayManager>.Instance.CurAllCharacterBehvior.Find(it => it.Character.Data.Id == Data.Id));
                     break;
                 }

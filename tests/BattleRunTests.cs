@@ -66,7 +66,10 @@ public class BattleRunTests
         output += run.Play("wait 10", "click StartBtn", "wait 4", "atklevel 11", "click BattleBtn", "wait 1", "show",
             "click InvadeItem(Clone)/11Btn", "wait 8", "show", Leave, "click GoHomeBtn", "wait 5",
             "atklevel 50", "click BattleBtn", "wait 1", "show", "click BackInvadeBtn",
-            "atklevel 51", "click BattleBtn", "wait 1", "click InvadeItem(Clone)[2]/1Btn", "wait 5", "show");
+            "atklevel 51", "click BattleBtn", "wait 1", "click InvadeItem(Clone)[2]/1Btn", "wait 5", "show",
+            // The last ten stages, each wave struck down at once.
+            Leave, "click GoHomeBtn", "wait 5", "atklevel 100", "click BattleBtn", "wait 1", "click InvadeItem(Clone)[2]/41Btn", "wait 3",
+            string.Concat(Enumerable.Repeat("monsterdeath\nwait 3\n", 10)), "show");
         shows = output.Split("> show");
         Assert.Contains("InvadeItem(Clone)/11Btn button\n", shows[45]);
         Assert.Contains("BattleUi/NameText text \"Novice Village  11\"", shows[46]);
@@ -74,6 +77,10 @@ public class BattleRunTests
         Assert.Contains("InvadeItem(Clone)/NameTex text \"Kingdom Border\"", shows[47]);
         Assert.Contains("InvadeItem(Clone)/1Btn button(off)", shows[47]);
         Assert.Contains("BattleUi/NameText text \"Kingdom Border  1\"", shows[48]);
+        // Clearing the last stage ends the run: no wave comes back behind the result.
+        Assert.Contains("BattleUi/NameText text \"Kingdom Border  50\"", shows[49]);
+        Assert.Contains("WinPanel/Title text \"Victory\"", shows[49]);
+        Assert.DoesNotContain("scene Monster", shows[49]);
         Assert.DoesNotContain("Exception", output);
     }
 }

@@ -80,8 +80,11 @@ public class MainPlayTests
         Assert.Contains("LevelUpUi/Frame/GoldText text \"100\"", shows[4]);
         Assert.Contains("LevelUpUi/Frame/MojingText text \"10\"", shows[4]);
 
-        // One key, after the ad: the tier-1 pair, then the tier-2 pair it makes.
+        // One key, after the ad: the tier-1 pair, then the tier-2 pair it makes, paying 20 and 50
+        // gold as a drag merge does, and the experience of the gold spent.
         Assert.DoesNotContain("LevelUpUi", shows[5]);
+        Assert.Contains("MainUi/Top/GoldText text \"960\"", shows[5]);
+        Assert.Contains("MainUi/Top/ExpSlider fill 0.25", shows[5]);
         Assert.Contains("scene Character4(Clone) at 270,1620", shows[5]);
         Assert.Contains("scene Character3(Clone) at 450,1620", shows[5]);
         Assert.Contains("MainUi/Top/CapacityText text \"2\"", shows[5]);

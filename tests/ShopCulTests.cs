@@ -34,6 +34,7 @@ public class ShopCulPlayTests
             "click ShopUi/BackBtn", "click ProductBtn", "wait 2", "click ProductBtn", "wait 3",
             "click BattleBtn", "wait 1", "click InvadeItem(Clone)/1Btn", "wait 5",
             "click GoBtn", "wait 5", "click BattleUi/BackBtn", "click ConfirmBtn", "wait 1", "show", "click AdBtn", "show",
+            "click GoHomeBtn", "wait 5", "click InfoBtn", "show",
         }).ToArray());
 
         string[] shows = Shows(output);
@@ -55,6 +56,9 @@ public class ShopCulPlayTests
         Assert.Equal(2 * Award(shows[6]), Award(shows[7]));
         Assert.DoesNotContain("WaitUi", shows[7]);
         Assert.Single(Regex.Matches(output, "ShowRewardVideoAd"));
+        // The four grants of the shop and the double gold are counted once each, the two in the
+        // no-ad period too.
+        Assert.Contains("Info/ShowAdCountText text \"5 times\"", shows[8]);
         Assert.DoesNotContain("Exception", output);
     }
 
@@ -110,6 +114,23 @@ public class ShopCulPlayTests
         Assert.Matches("CulItem\\(Clone\\)/ContentTex text \"Party Night: 1[78]\\ds left\"", shows[7]);
         // The experience potion takes the level well past 30.
         Assert.Contains("MainUi/Top/LevelText text \"310\"", shows[8]);
+        Assert.DoesNotContain("Exception", output);
+
+        // A new game with fifteen tier 2: three upgrades use 4, 5 and 6 of them, each pass taking
+        // one off the field with its id, and the quality's level-1 bonus is paid once.
+        output = new PlayerRun().Play(ToMainScreen.Concat(new[] { "addchar 1", "wait 1", "click ConfirmBtn" })
+            .Concat(Enumerable.Repeat("addchar 1", 14)).Concat(new[]
+        {
+            "addgold 1000", "click YanjiuBtn", "wait 1", "click CulCharacterItem(Clone)[2]/UpBtn", "wait 1", "show",
+            "click ConfirmBtn", "click CulCharacterItem(Clone)[2]/UpBtn", "wait 1", "show",
+            "click ConfirmBtn", "click LevelUpConfirmBtn", "click CulCharacterItem(Clone)[2]/UpBtn", "wait 1", "show",
+        }).ToArray());
+        shows = Shows(output);
+        Assert.Equal(11, Regex.Matches(shows[0], "scene Character2").Count);
+        Assert.Contains($"MainUi/Top/CapacityText text \"{Regex.Matches(shows[0], "scene Character").Count}\"", shows[0]);
+        Assert.Contains("crystals from the minions used, 25 crystals upgrade bonus.\"", shows[1]);
+        Assert.Contains("CulCharacterItem(Clone)/DesTex text \"Level: 4/10\"", shows[2]);
+        Assert.Contains("crystals from the minions used, 20 crystals upgrade bonus.\"", shows[2]);
         Assert.DoesNotContain("Exception", output);
     }
 }
