@@ -1476,11 +1476,11 @@ public class GamePlayManager : Singleton<GamePlayManager>
                 CurBattleCulDic.Add(battleCulData.Id, 0);
             }
             //初始化成就
-            foreach (var rchieveBase in m_ArchieveData.ArchieveList)
+            foreach (var archieveBase in m_ArchieveData.ArchieveList)
             {
                 Archieve archieve = new Archieve();
-                archieve.Init(rchieveBase, 0);
-                ArchieveDic.Add(rchieveBase.Id, archieve);
+                archieve.Init(archieveBase, 0);
+                ArchieveDic.Add(archieveBase.Id, archieve);
             }
             //初始化商店数据
             foreach (var shopBase in m_ShpoData.AllShopList)
@@ -1837,17 +1837,17 @@ public class GamePlayManager : Singleton<GamePlayManager>
         //按角色Id排序
         var allChar = from t in CurAllCharacter group t by t into g orderby g.Key select g;
         bool isCompositeAlready = false;
-        foreach (var i in allChar)
+        foreach (var idGroup in allChar)
         {
-            if (AllCharacterDic[i.Key].LockAutoCom)
+            if (AllCharacterDic[idGroup.Key].LockAutoCom)
             {
                 continue;
             }
             // The lowest unlocked tier with a pair is tried first, and only one merge happens per
             // call.
-            if (i.Count() >= 2)
+            if (idGroup.Count() >= 2)
             {
-                var list = i.OrderBy(_ => Guid.NewGuid()).Take(2).ToList();
+                var list = idGroup.OrderBy(_ => Guid.NewGuid()).Take(2).ToList();
                 var charBase = m_CharacterData.FindCharacter(list[0]);
                 // Assumes the character id equals list position + 1. The last tier cannot be
                 // merged.
@@ -1904,15 +1904,15 @@ public class GamePlayManager : Singleton<GamePlayManager>
         }
         //按角色Id排序
         var allChar = from t in CurAllCharacterBehvior group t by t.Character.Data.Id into g orderby g.Key select g;
-        foreach (var i in allChar)
+        foreach (var idGroup in allChar)
         {
-            if (AllCharacterDic[i.Key].LockAutoCom)
+            if (AllCharacterDic[idGroup.Key].LockAutoCom)
             {
                 continue;
             }
-            if (i.Count() >= 2)
+            if (idGroup.Count() >= 2)
             {
-                var list = i.OrderBy(_ => Guid.NewGuid()).Take(2).ToList();
+                var list = idGroup.OrderBy(_ => Guid.NewGuid()).Take(2).ToList();
                 if (list == null || list.Count < 2)
                 {
                     break;
@@ -2161,8 +2161,8 @@ public class GamePlayManager : Singleton<GamePlayManager>
     public ulong GetBattleCost(int battleCulEnum)
     {
         int curLv = CurBattleCulDic[battleCulEnum];
-        var productCul = m_CulData.FindBattle(battleCulEnum);
-        int cost = productCul.BaseCost + curLv * productCul.AddCost;
+        var battleCul = m_CulData.FindBattle(battleCulEnum);
+        int cost = battleCul.BaseCost + curLv * battleCul.AddCost;
         return (ulong)cost;
     }
     #endregion
@@ -2734,12 +2734,12 @@ public class GamePlayManager : Singleton<GamePlayManager>
         }
         CharacterBase charBase = m_CharacterData.CharacterList[0];
         // Uses the current level as it stands. Product instead treats level 0 as level 1.
-        var obj = m_PlayerData.FindPlayerLevelBase(Level);
-        if (obj.MonsterProductPro != null)
+        var playerLevelBase = m_PlayerData.FindPlayerLevelBase(Level);
+        if (playerLevelBase.MonsterProductPro != null)
         {
             // The level's weights choose the index into the character list. Without weights the
             // first character is used.
-            int resultIndex = GameGlobalManager.RandomChoose(obj.MonsterProductPro);
+            int resultIndex = GameGlobalManager.RandomChoose(playerLevelBase.MonsterProductPro);
             charBase = m_CharacterData.CharacterList[resultIndex];
         }
 
@@ -2774,10 +2774,10 @@ public class GamePlayManager : Singleton<GamePlayManager>
             {
                 curLevel = Level;
             }
-            var obj = m_PlayerData.FindPlayerLevelBase(curLevel);
-            if (obj.MonsterProductPro != null)
+            var playerLevelBase = m_PlayerData.FindPlayerLevelBase(curLevel);
+            if (playerLevelBase.MonsterProductPro != null)
             {
-                int resultIndex = GameGlobalManager.RandomChoose(obj.MonsterProductPro);
+                int resultIndex = GameGlobalManager.RandomChoose(playerLevelBase.MonsterProductPro);
                 charBase = m_CharacterData.CharacterList[resultIndex];
             }
             else
@@ -2798,18 +2798,18 @@ public class GamePlayManager : Singleton<GamePlayManager>
                 outLook = character.Data.SkinLook;
             }
         }
-        var obj1 = Singleton<ObjectManager>.Instance.InstantiateObject(outLook, true);
+        var obj = Singleton<ObjectManager>.Instance.InstantiateObject(outLook, true);
         var mainUi = Singleton<UiManager>.Instance.FindWndByName<MainUi>("MainUi.prefab");
         if (!isShoot)
         {
             // Random.Range with int arguments excludes the upper bound, so the last layout slot is
             // never chosen here.
-            obj1.transform.position = Singleton<UiManager>.Instance.UIPointToWorld(mainUi.m_Panel.m_AllContentTrsList[UnityEngine.Random.Range(0, mainUi.m_Panel.m_AllContentTrsList.Count - 1)].position);
+            obj.transform.position = Singleton<UiManager>.Instance.UIPointToWorld(mainUi.m_Panel.m_AllContentTrsList[UnityEngine.Random.Range(0, mainUi.m_Panel.m_AllContentTrsList.Count - 1)].position);
         }
         else
         {
             // A shot spawn starts at the bottom launcher with its animation and sound.
-            obj1.transform.position = new Vector3(0f, -3.3f, 0f);
+            obj.transform.position = new Vector3(0f, -3.3f, 0f);
             mainUi.PlayerProductAnim();
             MonoSingleton<SoundManager>.Instance.PlayEffectSound("product.wav");
         }
@@ -2822,7 +2822,7 @@ public class GamePlayManager : Singleton<GamePlayManager>
             GameGlobalManager.OpenCommonConfirem(Singleton<LanguageManager>.Instance.GetWordById(12), string.Format(Singleton<LanguageManager>.Instance.GetWordById(13), charBase.FirstAward), null);
         }
        
-        var charBehavior = obj1.GetComponent<CharacterBehavior>();
+        var charBehavior = obj.GetComponent<CharacterBehavior>();
         // The behavior has to be registered in both lists. CurAllCharacter is what gets saved and
         // what merging reads.
         charBehavior.Init(AllCharacterDic[charBase.Id],false, isShoot);
