@@ -2342,7 +2342,7 @@ public class GamePlayManager : Singleton<GamePlayManager>
             if (playerLevelBase != null)
             {
                 AddGold(playerLevelBase.Gold);
-                AddMojing((ulong)playerLevelBase.MagicMirror);
+                AddMojing(playerLevelBase.MagicMirror);
                 gold += playerLevelBase.Gold;
                 mojing += playerLevelBase.MagicMirror;
             }
