@@ -1975,7 +1975,7 @@ public class GamePlayManager : Singleton<GamePlayManager>
             // A first discovery ends the current guide step and starts guide 2 on either dialog
             // button.
             Singleton<GuideManager>.Instance.FinishCurGuide();
-            GameGlobalManager.OpenCommonConfirem(Singleton<LanguageManager>.Instance.GetWordById(14), string.Format(Singleton<LanguageManager>.Instance.GetWordById(15), nextCharBase.FirstAward), new UnityEngine.Events.UnityAction(() => { Singleton<GuideManager>.Instance.StartGuide(2); }), new UnityEngine.Events.UnityAction(() => { Singleton<GuideManager>.Instance.StartGuide(2); }));
+            GameGlobalManager.OpenCommonConfirem(Singleton<LanguageManager>.Instance.GetWordById(14), string.Format(Singleton<LanguageManager>.Instance.GetWordById(15), nextCharBase.FirstAward), () => { Singleton<GuideManager>.Instance.StartGuide(2); }, () => { Singleton<GuideManager>.Instance.StartGuide(2); });
         }
         if (isFree)
         {
