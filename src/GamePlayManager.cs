@@ -2014,7 +2014,7 @@ public class GamePlayManager : Singleton<GamePlayManager>
         {
 
         } while (AutoCompositeNoCreate());
-        Singleton<GamePlayManager>.Instance.CreatAll();
+        CreatAll();
     }
 
     #region 角色相关
