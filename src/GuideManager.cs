@@ -160,16 +160,16 @@ public class GuideManager : Singleton<GuideManager>
         // of the queue and is checked again on the next Update.
         if(guideStruct.NoWindowList != null)
         {
-            bool IsReturn = true;
-            foreach(string str in guideStruct.NoWindowList)
+            bool noWindowShown = true;
+            foreach(string windowName in guideStruct.NoWindowList)
             {
-                if(Singleton<UiManager>.Instance.IsShowWindow(str) == true)
+                if(Singleton<UiManager>.Instance.IsShowWindow(windowName) == true)
                 {
-                    IsReturn = false;
+                    noWindowShown = false;
                     break;
                 }
             }
-            if(IsReturn == false)
+            if(noWindowShown == false)
             {
                 return;
             }
@@ -276,8 +276,8 @@ public class GuideManager : Singleton<GuideManager>
                 // Realtime is used so the wait still runs when timeScale is 0. The target is
                 // polled each frame for up to 5 seconds, because it may be created after the step
                 // starts.
-                float realTime = Time.realtimeSinceStartup;
-                while (guideTargetObj == null && (Time.realtimeSinceStartup - realTime) < 5f)
+                float searchStartTime = Time.realtimeSinceStartup;
+                while (guideTargetObj == null && (Time.realtimeSinceStartup - searchStartTime) < 5f)
                 {
                     yield return null;
                     guideTargetObj = FinTarget(guideTargetData.IsUI, path);
@@ -320,16 +320,16 @@ public class GuideManager : Singleton<GuideManager>
                         }
                         if (guideEvent.HandType != HandEnum.NoHand)
                         {
-                            string path1 = "";
+                            string handPath = "";
                             if (guideEvent.HandType == HandEnum.DownHand)
                             {
-                                path1 = "Assets/GameData/Prefabs/UGUI/Item/DownHand.prefab";
+                                handPath = "Assets/GameData/Prefabs/UGUI/Item/DownHand.prefab";
                             }
                             else
                             {
-                                path1 = "Assets/GameData/Prefabs/UGUI/Item/UpHand.prefab";
+                                handPath = "Assets/GameData/Prefabs/UGUI/Item/UpHand.prefab";
                             }
-                            GameObject handObj = Singleton<ObjectManager>.Instance.InstantiateObject(path1);
+                            GameObject handObj = Singleton<ObjectManager>.Instance.InstantiateObject(handPath);
                             handObj.transform.SetParent(m_Mask.transform.parent, false);
                             if (guideEvent.HandType == HandEnum.DownHand)
                             {
@@ -381,16 +381,16 @@ public class GuideManager : Singleton<GuideManager>
 
                         if (guideEvent.HandType != HandEnum.NoHand)
                         {
-                            string path1 = "";
+                            string handPath = "";
                             if (guideEvent.HandType == HandEnum.DownHand)
                             {
-                                path1 = "Assets/GameData/Prefabs/UGUI/Item/DownHand.prefab";
+                                handPath = "Assets/GameData/Prefabs/UGUI/Item/DownHand.prefab";
                             }
                             else
                             {
-                                path1 = "Assets/GameData/Prefabs/UGUI/Item/UpHand.prefab";
+                                handPath = "Assets/GameData/Prefabs/UGUI/Item/UpHand.prefab";
                             }
-                            GameObject handObj = Singleton<ObjectManager>.Instance.InstantiateObject(path1);
+                            GameObject handObj = Singleton<ObjectManager>.Instance.InstantiateObject(handPath);
                             handObj.transform.SetParent(m_Mask.transform.parent, false);
                             if (guideEvent.HandType == HandEnum.DownHand)
                             {
@@ -435,16 +435,16 @@ public class GuideManager : Singleton<GuideManager>
                         }
                         if (guideEvent.HandType != HandEnum.NoHand)
                         {
-                            string path1 = "";
+                            string handPath = "";
                             if (guideEvent.HandType == HandEnum.DownHand)
                             {
-                                path1 = "Assets/GameData/Prefabs/UGUI/Item/DownHand.prefab";
+                                handPath = "Assets/GameData/Prefabs/UGUI/Item/DownHand.prefab";
                             }
                             else
                             {
-                                path1 = "Assets/GameData/Prefabs/UGUI/Item/UpHand.prefab";
+                                handPath = "Assets/GameData/Prefabs/UGUI/Item/UpHand.prefab";
                             }
-                            GameObject handObj = Singleton<ObjectManager>.Instance.InstantiateObject(path1);
+                            GameObject handObj = Singleton<ObjectManager>.Instance.InstantiateObject(handPath);
                             handObj.transform.SetParent(m_Mask.transform.parent, false);
                             if (guideEvent.HandType == HandEnum.DownHand)
                             {
@@ -487,10 +487,10 @@ public class GuideManager : Singleton<GuideManager>
                         {
                             if (guideEvent.GuideType == GuideEnum.GUIDE_CLICK || guideEvent.GuideType == GuideEnum.GUIDE_DOWN)
                             {
-                                IPointerUpHandler[] iu = guideTargetObj.GetComponents<IPointerUpHandler>();
-                                if (iu != null)
+                                IPointerUpHandler[] pointerUpList = guideTargetObj.GetComponents<IPointerUpHandler>();
+                                if (pointerUpList != null)
                                 {
-                                    foreach (IPointerUpHandler it in iu)
+                                    foreach (IPointerUpHandler it in pointerUpList)
                                     {
                                         it.OnPointerUp(new PointerEventData(Singleton<UiManager>.Instance.m_EventSystem));
                                     }
@@ -508,10 +508,10 @@ public class GuideManager : Singleton<GuideManager>
                         {
                             if (guideEvent.GuideType == GuideEnum.GUIDE_CLICK || guideEvent.GuideType == GuideEnum.GUIDE_DOWN)
                             {
-                                IPointerUpHandler[] iu = guideTargetObj.GetComponents<IPointerUpHandler>();
-                                if (iu != null)
+                                IPointerUpHandler[] pointerUpList = guideTargetObj.GetComponents<IPointerUpHandler>();
+                                if (pointerUpList != null)
                                 {
-                                    foreach (IPointerUpHandler it in iu)
+                                    foreach (IPointerUpHandler it in pointerUpList)
                                     {
                                         it.OnPointerUp(new PointerEventData(Singleton<UiManager>.Instance.m_EventSystem));
                                     }
@@ -572,17 +572,17 @@ public class GuideManager : Singleton<GuideManager>
                         // the target, so a drag ends even off the control. The cast assumes the
                         // event data is a PointerEventData.
                         eventTrigger.onExit = delegate (BaseEventData eventData, GameObject go, object param1, object param2, object param3) {
-                            IEndDragHandler[] datas = guideTargetObj.GetComponents<IEndDragHandler>();
-                            foreach (IEndDragHandler ih in datas)
+                            IEndDragHandler[] endDragList = guideTargetObj.GetComponents<IEndDragHandler>();
+                            foreach (IEndDragHandler handler in endDragList)
                             {
-                                ih.OnEndDrag((PointerEventData)eventData);
+                                handler.OnEndDrag((PointerEventData)eventData);
                             }
                         };
                         eventTrigger.onUp = delegate (BaseEventData eventData, GameObject go, object param1, object param2, object param3) {
-                            IEndDragHandler[] datas = guideTargetObj.GetComponents<IEndDragHandler>();
-                            foreach (IEndDragHandler ik in datas)
+                            IEndDragHandler[] endDragList = guideTargetObj.GetComponents<IEndDragHandler>();
+                            foreach (IEndDragHandler handler in endDragList)
                             {
-                                ik.OnEndDrag((PointerEventData)eventData);
+                                handler.OnEndDrag((PointerEventData)eventData);
                             }
                         };
                         if (guideEvent.MeanTime == true)
@@ -617,15 +617,15 @@ public class GuideManager : Singleton<GuideManager>
     /// UI targets are found as paths under the window root, and scene targets as paths under the
     /// scene object root.
     /// </summary>
-    Transform FinTarget(bool isUI, string str)
+    Transform FinTarget(bool isUI, string path)
     {
         if (isUI)
         {
-            return Singleton<UiManager>.Instance.WndRoot.Find(str);
+            return Singleton<UiManager>.Instance.WndRoot.Find(path);
         }
         else
         {
-            return Singleton<ObjectManager>.Instance.SceneObject.Find(str);
+            return Singleton<ObjectManager>.Instance.SceneObject.Find(path);
         }
     }
 
