@@ -124,11 +124,11 @@ public class CharacterIllItem : BaseUItem
     /// </summary>
     public override void Desotry()
     {
-        foreach(var i in m_AllCharacter)
+        foreach(var behavior in m_AllCharacter)
         {
-            i.Destory();
+            behavior.Destory();
 
-            ObjectManager.Instance.ReleaseObject(i.gameObject);
+            ObjectManager.Instance.ReleaseObject(behavior.gameObject);
         }
         m_AllCharacter.Clear();
     }
