@@ -22,13 +22,13 @@ public class ComponentEntity : EffectOfflineData
     {
 		base.BindData();
 
-	    m_PlayerAnim = this.gameObject.GetComponent<Spine.Unity.SkeletonAnimation>();
+	    m_PlayerAnim = gameObject.GetComponent<Spine.Unity.SkeletonAnimation>();
 
-        m_Anim = this.gameObject.GetComponent<Animator>();
+        m_Anim = gameObject.GetComponent<Animator>();
 
-        m_Renders = this.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+        m_Renders = gameObject.GetComponentsInChildren<SkinnedMeshRenderer>(true);
 
-        m_Audio = this.gameObject.GetComponent<AudioSource>();
+        m_Audio = gameObject.GetComponent<AudioSource>();
     }
 
 
