@@ -8,7 +8,7 @@ public class TestCommandLine : Singleton<TestCommandLine>
 {
     public TestCommandLine()
     {
-        this.Init();
+        Init();
     }
 
     public void Init()
@@ -41,220 +41,178 @@ public class TestCommandLine : Singleton<TestCommandLine>
         // lowercased text matches no branch below, so the method still returns false.
         if (content.StartsWith("popwindow"))
         {
-            string[] array = content.Split(new char[]
+            string[] args = content.Split(' ');
+            string windowName = string.Empty;
+            if (args.Length >= 2)
             {
-                ' '
-            });
-            string empty = string.Empty;
-            if (array.Length >= 2)
-            {
-                empty = array[1];
+                windowName = args[1];
             }
-            if (!string.IsNullOrEmpty(empty))
+            if (!string.IsNullOrEmpty(windowName))
             {
-                Singleton<UiManager>.Instance.PopUpWnd(empty, true, false, (System.Action)null, new object[0]);
+                Singleton<UiManager>.Instance.PopUpWnd(windowName, true, false, null);
             }
         }
-        // Trim with an empty char array strips whitespace. Lowercasing also changes the arguments.
+        // Trimming strips whitespace at both ends. Lowercasing also changes the arguments.
         // Prefix matching means "addgold5" still hits addgold, with an amount of 0.
-        content = content.ToLower().TrimEnd(new char[0]).TrimStart(new char[0]);
+        content = content.ToLower().TrimEnd().TrimStart();
         if (content.StartsWith("addgold"))
         {
-            string[] array2 = content.Split(new char[]
-            {
-                ' '
-            });
-            ulong num = 0uL;
-            if (array2.Length >= 2)
+            string[] args = content.Split(' ');
+            ulong gold = 0;
+            if (args.Length >= 2)
             {
                 // A missing argument leaves 0. A non-numeric, negative or too large argument makes
                 // Parse throw, and the exception leaves this method.
-                num = ulong.Parse(array2[1]);
+                gold = ulong.Parse(args[1]);
             }
-            Singleton<GamePlayManager>.Instance.AddGold(num, true);
+            Singleton<GamePlayManager>.Instance.AddGold(gold, true);
         }
         else if (content.StartsWith("addmojing"))
         {
-            string[] array3 = content.Split(new char[]
+            string[] args = content.Split(' ');
+            ulong mojing = 0;
+            if (args.Length >= 2)
             {
-                ' '
-            });
-            ulong num2 = 0uL;
-            if (array3.Length >= 2)
-            {
-                num2 = ulong.Parse(array3[1]);
+                mojing = ulong.Parse(args[1]);
             }
-            Singleton<GamePlayManager>.Instance.AddMojing(num2, true);
+            Singleton<GamePlayManager>.Instance.AddMojing(mojing, true);
         }
         else if (content.StartsWith("atklevel"))
         {
-            string[] array4 = content.Split(new char[]
-            {
-                ' '
-            });
+            string[] args = content.Split(' ');
             int curAtkLevel = 0;
-            if (array4.Length >= 2)
+            if (args.Length >= 2)
             {
-                curAtkLevel = int.Parse(array4[1]);
+                curAtkLevel = int.Parse(args[1]);
             }
             Singleton<GamePlayManager>.Instance.CurAtkLevel = curAtkLevel;
         }
         else if (content.StartsWith("jumptime"))
         {
-            string[] array5 = content.Split(new char[]
+            string[] args = content.Split(' ');
+            ulong seconds = 0;
+            if (args.Length >= 2)
             {
-                ' '
-            });
-            ulong num3 = 0uL;
-            if (array5.Length >= 2)
-            {
-                num3 = ulong.Parse(array5[1]);
+                seconds = ulong.Parse(args[1]);
             }
             // The message gets the value cast to int, while ComputeOfflineTime gets the full
             // ulong.
-            GameMessage.ReviceMsg(CondEnum.AuFgTime, new object[]
-            {
-                (int)num3
-            });
-            Singleton<GamePlayManager>.Instance.ComputeOfflineTime(num3, true);
+            GameMessage.ReviceMsg(CondEnum.AuFgTime, (int)seconds);
+            Singleton<GamePlayManager>.Instance.ComputeOfflineTime(seconds, true);
             Singleton<GamePlayManager>.Instance.CreatAll();
         }
         else if (content.StartsWith("story"))
         {
-            string[] array6 = content.Split(new char[]
-            {
-                ' '
-            });
+            string[] args = content.Split(' ');
             int id = 0;
-            if (array6.Length >= 2)
+            if (args.Length >= 2)
             {
-                id = int.Parse(array6[1]);
+                id = int.Parse(args[1]);
             }
             Singleton<TalkManager>.Instance.StartStory(id, null);
         }
         else if (content.StartsWith("addprob"))
         {
-            string[] array7 = content.Split(new char[]
-            {
-                ' '
-            });
+            string[] args = content.Split(' ');
             // Any argument is ignored, and TestProb is always set to 100.
             BattleUi.TestProb = 100f;
         }
         else if (content.StartsWith("monsterdeath"))
         {
-            string[] array8 = content.Split(new char[]
-            {
-                ' '
-            });
+            string[] args = content.Split(' ');
             Singleton<BattleManager>.Instance.AllMonsterDeath();
         }
         else if (content.StartsWith("level"))
         {
-            string[] array9 = content.Split(new char[]
-            {
-                ' '
-            });
+            string[] args = content.Split(' ');
             int level = 0;
-            if (array9.Length >= 2)
+            if (args.Length >= 2)
             {
-                level = int.Parse(array9[1]);
+                level = int.Parse(args[1]);
             }
             Singleton<GamePlayManager>.Instance.Level = level;
         }
         else if (content.StartsWith("addchar"))
         {
-            string[] array10 = content.Split(new char[]
+            string[] args = content.Split(' ');
+            int characterIndex = 0;
+            if (args.Length >= 2)
             {
-                ' '
-            });
-            int num4 = 0;
-            if (array10.Length >= 2)
-            {
-                num4 = int.Parse(array10[1]);
+                characterIndex = int.Parse(args[1]);
             }
-            Singleton<GamePlayManager>.Instance.Product(true, num4);
+            Singleton<GamePlayManager>.Instance.Product(true, characterIndex);
         }
         else if (content.StartsWith("compo"))
         {
-            string[] array11 = content.Split(new char[]
+            string[] args = content.Split(' ');
+            ulong count = 0;
+            if (args.Length >= 2)
             {
-                ' '
-            });
-            ulong num5 = 0uL;
-            if (array11.Length >= 2)
-            {
-                num5 = ulong.Parse(array11[1]);
+                count = ulong.Parse(args[1]);
             }
             // Sends one AuCompoSucCount message per count, and a count of 0 sends none.
-            for (ulong num6 = 0uL; num6 < num5; num6 += 1uL)
+            for (ulong i = 0; i < count; i++)
             {
-                GameMessage.ReviceMsg(CondEnum.AuCompoSucCount, new object[0]);
+                GameMessage.ReviceMsg(CondEnum.AuCompoSucCount);
             }
         }
         else if (content.StartsWith("showad"))
         {
-            string[] array12 = content.Split(new char[]
+            string[] args = content.Split(' ');
+            ulong count = 0;
+            if (args.Length >= 2)
             {
-                ' '
-            });
-            ulong num7 = 0uL;
-            if (array12.Length >= 2)
-            {
-                num7 = ulong.Parse(array12[1]);
+                count = ulong.Parse(args[1]);
             }
-            for (ulong num8 = 0uL; num8 < num7; num8 += 1uL)
+            for (ulong i = 0; i < count; i++)
             {
-                GameMessage.ReviceMsg(CondEnum.AuShowAd, new object[0]);
+                GameMessage.ReviceMsg(CondEnum.AuShowAd);
             }
         }
         else if (content.StartsWith("elf"))
         {
-            string[] array13 = content.Split(new char[]
+            string[] args = content.Split(' ');
+            int elfId = 0;
+            if (args.Length >= 2)
             {
-                ' '
-            });
-            int num9 = 0;
-            if (array13.Length >= 2)
-            {
-                num9 = int.Parse(array13[1]);
+                elfId = int.Parse(args[1]);
             }
             // Picks a helper effect by number from 1 to 7. Any other number does nothing but still
             // returns true.
-            if (num9 == 1)
+            if (elfId == 1)
             {
                 Singleton<BattleManager>.Instance.AllMonsterDeath();
             }
-            else if (num9 == 2)
+            else if (elfId == 2)
             {
                 // Centred on the pointer position, mapped from UI space to world space.
                 Singleton<BattleManager>.Instance.RangeMonsterDeath(Singleton<UiManager>.Instance.UIPointToWorld(Input.mousePosition), 0m);
             }
-            else if (num9 == 3)
+            else if (elfId == 3)
             {
                 Singleton<BattleManager>.Instance.Frost();
-                Singleton<EffectManager>.Instance.CreateEffect(5, Vector3.zero, true, true, null, LoadResPriority.RES_HIGHT, false, 1f);
+                Singleton<EffectManager>.Instance.CreateEffect(EffectEnum.Effect_Freeze, Vector3.zero, true, true, null, LoadResPriority.RES_HIGHT, false, 1f);
             }
-            else if (num9 == 4)
+            else if (elfId == 4)
             {
                 Singleton<BattleManager>.Instance.IsAtkUp = true;
                 Singleton<BattleManager>.Instance.m_AtkUpTime = 0f;
             }
-            else if (num9 == 5)
+            else if (elfId == 5)
             {
                 Singleton<BattleManager>.Instance.IsSpeedUp = true;
                 Singleton<BattleManager>.Instance.m_SpeedUpTime = 0f;
             }
-            else if (num9 == 6)
+            else if (elfId == 6)
             {
                 // Random.Range with int bounds excludes the upper bound, so the grant is 30 to
                 // 199.
-                ulong num10 = (ulong)UnityEngine.Random.Range(30, 200);
-                Singleton<BattleManager>.Instance.Mojing += num10;
+                ulong mojing = (ulong)UnityEngine.Random.Range(30, 200);
+                Singleton<BattleManager>.Instance.Mojing += mojing;
                 // Word 9 is used as a format string, with the granted amount as its only argument.
-                GameGlobalManager.OpenHint(string.Format(Singleton<LanguageManager>.Instance.GetWordById(9), num10));
+                GameGlobalManager.OpenHint(string.Format(Singleton<LanguageManager>.Instance.GetWordById(9), mojing));
             }
-            else if (num9 == 7)
+            else if (elfId == 7)
             {
                 Singleton<BattleManager>.Instance.AwardElfGold();
             }
