@@ -363,9 +363,9 @@ public class BattleUi : Window
     }
     public void ShowShootOrder()
     {
-        foreach (ShootContentItem character in m_AllShootContentList)
+        foreach (ShootContentItem shootContentItem in m_AllShootContentList)
         {
-            character.SetOrder();
+            shootContentItem.SetOrder();
         }
     }
     public void RefreshCharacter()
@@ -373,9 +373,9 @@ public class BattleUi : Window
         DestoryAllCharacter();
         // Groups duplicate character ids into one button whose count is the number of copies,
         // ordered from highest id down.
-        foreach (IGrouping<int, int> idGrpoup in Singleton<GamePlayManager>.Instance.CurAllCharacter.OrderByDescending(it => it).GroupBy(it => it))
+        foreach (IGrouping<int, int> idGroup in Singleton<GamePlayManager>.Instance.CurAllCharacter.OrderByDescending(it => it).GroupBy(it => it))
         {
-            Character character = Singleton<GamePlayManager>.Instance.FinCharacter(idGrpoup.Key);
+            Character character = Singleton<GamePlayManager>.Instance.FinCharacter(idGroup.Key);
             if (character != null)
             {
                 if (!character.IsNoBattle)
@@ -383,7 +383,7 @@ public class BattleUi : Window
                     GameObject obj = Singleton<ObjectManager>.Instance.InstantiateObject("Assets/GameData/Prefabs/UGUI/Item/ShootContentItem.prefab", false, ResourceType.UIPrefab);
                     ShootContentItem shootContentItem = obj.GetComponent<ShootContentItem>();
                     shootContentItem.transform.SetParent(m_Panel.m_ShootParent, false);
-                    shootContentItem.Show(character, idGrpoup.Count(), () =>
+                    shootContentItem.Show(character, idGroup.Count(), () =>
                     {
                         OnClickShoot(shootContentItem);
                     });
@@ -417,10 +417,10 @@ public class BattleUi : Window
     {
         // The list is cleared only after the loop, because removing items during a foreach would
         // throw.
-        foreach (ShootContentItem character in m_AllShootContentList)
+        foreach (ShootContentItem shootContentItem in m_AllShootContentList)
         {
-            character.Desotry();
-            Singleton<ObjectManager>.Instance.ReleaseObject(character.gameObject);
+            shootContentItem.Desotry();
+            Singleton<ObjectManager>.Instance.ReleaseObject(shootContentItem.gameObject);
         }
         m_AllShootContentList.Clear();
     }
