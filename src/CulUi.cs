@@ -188,9 +188,9 @@ public class CulUi : Window
             // Characters are listed in ascending id order, so the list stays the same between
             // rebuilds.
             var list = GamePlayManager.Instance.AllFindCharacter.OrderBy(it => it).ToList();
-            foreach (int k in list)
+            foreach (int id in list)
             {
-                var character = GamePlayManager.Instance.FinCharacter(k);
+                var character = GamePlayManager.Instance.FinCharacter(id);
                 GameObject obj = ObjectManager.Instance.InstantiateObject("Assets/GameData/Prefabs/UGUI/Item/CulCharacterItem.prefab", false,ResourceType.HostResource);
                 CulItem culItem = obj.GetComponent<CulItem>();
                 culItem.transform.SetParent(m_Panel.m_Content, false);
@@ -209,12 +209,12 @@ public class CulUi : Window
             m_Panel.m_Des.text = LanguageManager.Instance.GetWordById(46);
             // One item per production upgrade id that the player owns; the dictionary value is its
             // current level.
-            foreach (var i in GamePlayManager.Instance.CurProductCulDic.Keys)
+            foreach (var id in GamePlayManager.Instance.CurProductCulDic.Keys)
             {
                 GameObject obj = ObjectManager.Instance.InstantiateObject("Assets/GameData/Prefabs/UGUI/Item/CulItem.prefab", false, ResourceType.HostResource);
                 CulItem culItem = obj.GetComponent<CulItem>();
                 culItem.transform.SetParent(m_Panel.m_Content, false);
-                ProductCulData productCulData = m_CulData.FindProduct(i);
+                ProductCulData productCulData = m_CulData.FindProduct(id);
                 culItem.Show(productCulData, () => OnClickProductCul(culItem, productCulData));
                 m_AllCulItemList.Add(culItem);
             }
@@ -222,12 +222,12 @@ public class CulUi : Window
         else if (m_Panel.m_BattleTog.isOn)
         {
             m_Panel.m_Des.text = LanguageManager.Instance.GetWordById(47);
-            foreach (var i in GamePlayManager.Instance.CurBattleCulDic.Keys)
+            foreach (var id in GamePlayManager.Instance.CurBattleCulDic.Keys)
             {
                 GameObject obj = ObjectManager.Instance.InstantiateObject("Assets/GameData/Prefabs/UGUI/Item/CulItem.prefab", false, ResourceType.HostResource);
                 CulItem culItem = obj.GetComponent<CulItem>();
                 culItem.transform.SetParent(m_Panel.m_Content, false);
-                BattleCulData battleCulData = m_CulData.FindBattle(i);
+                BattleCulData battleCulData = m_CulData.FindBattle(id);
                 culItem.Show(battleCulData, () => OnClickBattleCul(culItem, battleCulData));
                 m_AllCulItemList.Add(culItem);
             }
@@ -261,7 +261,7 @@ public class CulUi : Window
         if (character.Data.Id == 40)
         {
             // Only character id 40 reports its new level to the quest or condition system.
-            GameMessage.ReviceMsg(CondEnum.UPA, (int)character.Level);
+            GameMessage.ReviceMsg(CondEnum.UPA, character.Level);
         }
         // Every item is refreshed, because gold spent here changes which other items the player
         // can afford.
