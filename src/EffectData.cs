@@ -22,15 +22,15 @@ public class EffectData : ExcelBase
     /// </summary>
     public override void Construction()
     {
-        this.MagicPropertyList = new List<EffectProperty>();
+        MagicPropertyList = new List<EffectProperty>();
         for (int i = 0; i < 40; i++)
         {
-            EffectProperty effectPropery = new EffectProperty();
-            effectPropery.Id = i + 1;
-            effectPropery.SoundName = "";
-            effectPropery.ParentTrs = "";
-            effectPropery.OutLook = (5000 + i).ToString();
-            this.MagicPropertyList.Add(effectPropery);
+            EffectProperty effectProperty = new EffectProperty();
+            effectProperty.Id = i + 1;
+            effectProperty.SoundName = "";
+            effectProperty.ParentTrs = "";
+            effectProperty.OutLook = (5000 + i).ToString();
+            MagicPropertyList.Add(effectProperty);
         }
     }
 
@@ -41,13 +41,13 @@ public class EffectData : ExcelBase
     /// </summary>
     public override void Init()
     {
-        this.m_EffectProDic = new Dictionary<int, EffectProperty>();
-        for (int num = MagicPropertyList.Count, i = 0; i < num; i++)
+        m_EffectProDic = new Dictionary<int, EffectProperty>();
+        for (int count = MagicPropertyList.Count, i = 0; i < count; i++)
         {
             EffectProperty item = MagicPropertyList[i];
-            if (!this.m_EffectProDic.ContainsKey(item.Id))
+            if (!m_EffectProDic.ContainsKey(item.Id))
             {
-                this.m_EffectProDic.Add(item.Id, item);
+                m_EffectProDic.Add(item.Id, item);
             }
         }
     }
@@ -58,7 +58,7 @@ public class EffectData : ExcelBase
     public EffectProperty FindEffectPropByID(int id)
     {
         EffectProperty result;
-        this.m_EffectProDic.TryGetValue(id, out result);
+        m_EffectProDic.TryGetValue(id, out result);
         return result;
     }
 }
