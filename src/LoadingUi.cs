@@ -10,13 +10,13 @@ public class LoadingUi : Window
     private LoadingPanel m_Panel;
 
     /// <summary>
-    /// paraplist[0] must be the target scene name as a string; otherwise the cast fails.
+    /// paralist[0] must be the target scene name as a string; otherwise the cast fails.
     /// </summary>
-    public override void Awake(params object[] paraplist)
+    public override void Awake(params object[] paralist)
     {
         m_SecondLoad = false;
         m_Panel = GameObject.GetComponent<LoadingPanel>();
-        m_SceneName = (string)paraplist[0];
+        m_SceneName = (string)paralist[0];
 
     }
 
@@ -32,9 +32,9 @@ public class LoadingUi : Window
         m_LoadComplete = true;
     }
 
-    public override void OnShow(params object[] paraplist)
+    public override void OnShow(params object[] paralist)
     {
-        base.OnShow(new object[0]);
+        base.OnShow();
         
     }
 
