@@ -62,7 +62,7 @@ public class EffectOfflineData : OfflineData
     public void ChangeEffectSize(Vector3 size, float time)
     {
         // Earlier size tweens are stopped first so two tweens never drive the same scale.
-        this.CloseTweener();
+        CloseTweener();
 
         for (int i = 0; i < m_Particle.Length; i++)
         {
@@ -183,7 +183,7 @@ public class EffectOfflineData : OfflineData
         }
         catch
         {
-            Debug.LogError(this.m_AllPoint[0].name + " This Prefab offlineData Error!");
+            Debug.LogError(m_AllPoint[0].name + " This Prefab offlineData Error!");
         }
     }
 
@@ -192,7 +192,7 @@ public class EffectOfflineData : OfflineData
         base.BindData();
 
         // Inactive children are included so hidden parts are restored too.
-        m_RectTrs = this.gameObject.GetComponentsInChildren<RectTransform>(true);
+        m_RectTrs = gameObject.GetComponentsInChildren<RectTransform>(true);
 
         var len = m_RectTrs.Length;
         m_Pivot = new Vector2[len];
@@ -212,15 +212,15 @@ public class EffectOfflineData : OfflineData
             m_AnchoredPosition3D[i] = rect.anchoredPosition3D;
         }
 
-        m_Particle = this.gameObject.GetComponentsInChildren<ParticleSystem>(true);
+        m_Particle = gameObject.GetComponentsInChildren<ParticleSystem>(true);
         m_ParticleRot = new float[m_Particle.Length];
         for (int i = 0; i < m_Particle.Length; i++)
         {
             m_ParticleRot[i] = m_Particle[i].startRotation;
         }
 
-        m_TrailRe = this.gameObject.GetComponentsInChildren<TrailRenderer>(true);
-        m_SkeleAnim = this.gameObject.GetComponentsInChildren<SkeletonAnimation>(true);
+        m_TrailRe = gameObject.GetComponentsInChildren<TrailRenderer>(true);
+        m_SkeleAnim = gameObject.GetComponentsInChildren<SkeletonAnimation>(true);
     }
 
     public override void Panuse(bool pause)

@@ -22,10 +22,10 @@ public class GuideData : ExcelBase
     /// </summary>
     public override void Init()
     {
-        this.AllGuideDic.Clear();
-        foreach (GuideStruct item in this.GuideList)
+        AllGuideDic.Clear();
+        foreach (GuideStruct item in GuideList)
         {
-            this.AllGuideDic.Add(item.Id, item);
+            AllGuideDic.Add(item.Id, item);
         }
     }
 
@@ -35,7 +35,7 @@ public class GuideData : ExcelBase
     public GuideStruct FindeGuideById(int id)
     {
         GuideStruct item = null;
-        this.AllGuideDic.TryGetValue(id, out item);
+        AllGuideDic.TryGetValue(id, out item);
         return item;
     }
 }

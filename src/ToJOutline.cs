@@ -32,19 +32,19 @@ public class ToJOutline : Shadow
 
         int start = 0;
         int end = verts.Count;
-        ApplyShadowZeroAlloc(verts, this.effectColor, start, verts.Count, this.effectDistance.x, this.effectDistance.y);
+        ApplyShadowZeroAlloc(verts, effectColor, start, verts.Count, effectDistance.x, effectDistance.y);
 
         start = end;
         end = verts.Count;
-        ApplyShadowZeroAlloc(verts, this.effectColor, start, verts.Count, this.effectDistance.x, -this.effectDistance.y);
+        ApplyShadowZeroAlloc(verts, effectColor, start, verts.Count, effectDistance.x, -effectDistance.y);
 
         start = end;
         end = verts.Count;
-        ApplyShadowZeroAlloc(verts, this.effectColor, start, verts.Count, -this.effectDistance.x, effectDistance.y);
+        ApplyShadowZeroAlloc(verts, effectColor, start, verts.Count, -effectDistance.x, effectDistance.y);
 
         start = end;
         end = verts.Count;
-        ApplyShadowZeroAlloc(verts, this.effectColor, start, verts.Count, -this.effectDistance.x, -this.effectDistance.y);
+        ApplyShadowZeroAlloc(verts, effectColor, start, verts.Count, -effectDistance.x, -effectDistance.y);
 
         var outlinetext = GetComponent<Text>();
 
