@@ -119,22 +119,21 @@ public class EffectOfflineData : OfflineData
     {
         for (int i = 0; i < m_Particle.Length; i++)
         {
-            var y = m_Particle[i].transform.localEulerAngles;
+            var euler = m_Particle[i].transform.localEulerAngles;
             // Turning 180° about Y flips the effect sideways; negating start rotation mirrors
             // particle spin. Calling twice gives 360° and the original rotation.
-            y += new Vector3(0, 180, 0);
-            m_Particle[i].transform.localEulerAngles = y;
-            var rot = -m_Particle[i].startRotation;
-            m_Particle[i].startRotation = rot;
+            euler += new Vector3(0, 180, 0);
+            m_Particle[i].transform.localEulerAngles = euler;
+            m_Particle[i].startRotation = -m_Particle[i].startRotation;
         }
 
         if (m_SkeleAnim != null)
         {
             foreach (var spineObj in m_SkeleAnim)
             {
-                var tmp = spineObj.transform.localEulerAngles;
-                tmp += new Vector3(0, 180, 0);
-                spineObj.transform.localEulerAngles = tmp;
+                var euler = spineObj.transform.localEulerAngles;
+                euler += new Vector3(0, 180, 0);
+                spineObj.transform.localEulerAngles = euler;
             }
         }
     }
@@ -227,8 +226,8 @@ public class EffectOfflineData : OfflineData
     {
         if (pause == true)
         {
-            var len1 = m_Particle.Length;
-            for (int i = 0; i < len1; i++)
+            var len = m_Particle.Length;
+            for (int i = 0; i < len; i++)
             {
                 // Pause freezes particles in place; the later Play resumes them instead of
                 // restarting.
@@ -237,8 +236,8 @@ public class EffectOfflineData : OfflineData
         }
         else
         {
-            var len1 = m_Particle.Length;
-            for (int i = 0; i < len1; i++)
+            var len = m_Particle.Length;
+            for (int i = 0; i < len; i++)
             {
                 m_Particle[i].Play();
             }
