@@ -24,7 +24,7 @@ public class SettingUi : Window
         AddButtonClickListener(m_Panel.m_CloseBtn, OnClickClose);
         AddToggleClickListener(m_Panel.m_BGSoundTog, OnTogBGSound);
         AddToggleClickListener(m_Panel.m_EffectSoundTog, OnTogEffectSound);
-        AddToggleClickListener(m_Panel.m_ScreenTog, OnTogScreenSound);
+        AddToggleClickListener(m_Panel.m_ScreenTog, OnTogScreen);
         AddToggleClickListener(m_Panel.m_EffectTog, OnTogEffect);
         m_Panel.m_PrivacyBtn.gameObject.SetActive(true);
         m_Panel.m_UserBtn.gameObject.SetActive(true);
@@ -128,10 +128,10 @@ public class SettingUi : Window
         }
     }
     /// <summary>
-    /// This toggle controls screen sleep, not sound: on keeps the screen awake, off hands the
+    /// This toggle controls screen sleep: on keeps the screen awake, off hands the
     /// timeout back to the system.
     /// </summary>
-    void OnTogScreenSound(bool ison)
+    void OnTogScreen(bool ison)
     {
         Singleton<SettingManager>.Instance.m_Screen = ison;
         if (ison)
