@@ -346,16 +346,16 @@ public class GameGlobalManager : Singleton<GameGlobalManager>
         tableList = tableList.OrderBy(o => o.Value).ToDictionary(p => p.Key, o => o.Value);
 
         float randomPoint = UnityEngine.Random.value * total;
-        float a = 0;
+        float bucketStart = 0;
         foreach (var key in tableList.Keys)
         {
             float cur = tableList[key];
 
             // Using <= means a draw on a boundary goes to the earlier, smaller bucket.
-            if (randomPoint <= cur + a)
+            if (randomPoint <= cur + bucketStart)
                 return key;
 
-            a = a + cur;
+            bucketStart = bucketStart + cur;
         }
 
         return 0;
@@ -379,15 +379,15 @@ public class GameGlobalManager : Singleton<GameGlobalManager>
         tableList = tableList.OrderBy(o => o.Value).ToDictionary(p => p.Key, o => o.Value);
 
         float randomPoint = UnityEngine.Random.value * total;   //取概率分母以内的随机数
-        int a = 0;
+        int bucketStart = 0;
         foreach (var key in tableList.Keys)
         {
             int cur = tableList[key];
 
-            if (randomPoint <= cur + a)
+            if (randomPoint <= cur + bucketStart)
                 return key;
 
-            a = a + cur;
+            bucketStart = bucketStart + cur;
         }
 
         return 0;
