@@ -76,9 +76,9 @@ public class CircleShaderController : MonoBehaviour
     /// <summary>
     /// 更新Tween的变化量
     /// </summary>
-    /// <param name="num"></param>
-    private void UpdateTween(float num)
+    /// <param name="radius"></param>
+    private void UpdateTween(float radius)
     {
-        m_Material.SetFloat("_Slider", num);
+        m_Material.SetFloat("_Slider", radius);
     }
 }
