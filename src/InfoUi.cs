@@ -34,8 +34,8 @@ public class InfoUi : Window
     {
         m_Panel.m_LevelText.text = GamePlayManager.Instance.Level.ToString();
         // Uses the highest character id found, and First throws if AllFindCharacter is empty.
-        int index = GamePlayManager.Instance.AllFindCharacter.OrderByDescending(it => it).First();
-        m_Panel.m_UpCharacterText.text = GamePlayManager.Instance.FinCharacter(index).Data.Name;
+        int characterId = GamePlayManager.Instance.AllFindCharacter.OrderByDescending(it => it).First();
+        m_Panel.m_UpCharacterText.text = GamePlayManager.Instance.FinCharacter(characterId).Data.Name;
         m_Panel.m_AddAtkText.text = string.Format("{0}%", GamePlayManager.Instance.GetBattleCulVal(BattleCulEnum.Increase_Damage) + GamePlayManager.Instance.GetBattleCulVal(BattleCulEnum.NewIn_Damage));
         m_Panel.m_AddGoldText.text = string.Format("{0}%", GamePlayManager.Instance.GetBattleCulVal(BattleCulEnum.GoldTouShi) + GamePlayManager.Instance.GetBattleCulVal(BattleCulEnum.NewIn_GoldTouShi));
         m_Panel.m_CritText.text = string.Format("{0}%", GamePlayManager.Instance.GetBattleCulVal(BattleCulEnum.Increase_WS) + GamePlayManager.Instance.GetBattleCulVal(BattleCulEnum.NewIn_WS));
