@@ -17,12 +17,12 @@ public class InvadeItem : BaseUItem
 
     /// <summary>
     /// Each row spans 50 stages starting at 50 * (level - 1) + 1. E.g. row 3 starts at 101, and its
-    /// buttons unlock at 101, 111, 121, 131 and 141. monid keeps the row number before level is
+    /// buttons unlock at 101, 111, 121, 131 and 141. levelId keeps the row number before level is
     /// overwritten.
     /// </summary>
     public void Show(string name, int level, int curLevel)
     {
-        int monid = level;
+        int levelId = level;
         level = 50 * (level - 1) + 1;
 
         m_NameTex.text = name;
@@ -32,7 +32,7 @@ public class InvadeItem : BaseUItem
             // listener is added only when unlocked.
             m_1Btn.enabled = true;
             m_Lock1Obj.SetActive(false);
-            AddButtonClickListener(m_1Btn, () => OnClickBattle(monid, 0));
+            AddButtonClickListener(m_1Btn, () => OnClickBattle(levelId, 0));
         }
         else
         {
@@ -44,7 +44,7 @@ public class InvadeItem : BaseUItem
         {
             m_11Btn.enabled = true;
             m_Lock11Obj.SetActive(false);
-            AddButtonClickListener(m_11Btn, () => OnClickBattle(monid, 10));
+            AddButtonClickListener(m_11Btn, () => OnClickBattle(levelId, 10));
         }
         else
         {
@@ -56,7 +56,7 @@ public class InvadeItem : BaseUItem
         {
             m_21Btn.enabled = true;
             m_Lock21Obj.SetActive(false);
-            AddButtonClickListener(m_21Btn, () => OnClickBattle(monid, 20));
+            AddButtonClickListener(m_21Btn, () => OnClickBattle(levelId, 20));
         }
         else
         {
@@ -68,7 +68,7 @@ public class InvadeItem : BaseUItem
         {
             m_31Btn.enabled = true;
             m_Lock31Obj.SetActive(false);
-            AddButtonClickListener(m_31Btn, () => OnClickBattle(monid, 30));
+            AddButtonClickListener(m_31Btn, () => OnClickBattle(levelId, 30));
         }
         else
         {
@@ -80,7 +80,7 @@ public class InvadeItem : BaseUItem
         {
             m_41Btn.enabled = true;
             m_Lock41Obj.SetActive(false);
-            AddButtonClickListener(m_41Btn, () => OnClickBattle(monid, 40));
+            AddButtonClickListener(m_41Btn, () => OnClickBattle(levelId, 40));
         }
         else
         {
