@@ -41,7 +41,7 @@ public class LanguageManager : Singleton<LanguageManager>
         // The escaping order matters: "&" must be replaced first, or the "&" inside the later
         // entities would be escaped twice. "\r\n" must be replaced before "\n", so it becomes one
         // entity and not two.
-        string s1 = content.Replace("&", "&amp;")
+        string escaped = content.Replace("&", "&amp;")
                                   .Replace("\r\n", "&#xA;")
                                   .Replace("\n", "&#xA;")
                                   .Replace("<", "&lt;")
@@ -51,8 +51,8 @@ public class LanguageManager : Singleton<LanguageManager>
         {
             return content;
         }
-        uint key1 = Crc32.GetCrc32(s1);
-        TextBase textBase = m_TextData.FindTextBaseByCrc(key1);
+        uint crc = Crc32.GetCrc32(escaped);
+        TextBase textBase = m_TextData.FindTextBaseByCrc(crc);
         if (textBase != null)
         {
             if (CurrentLanguage == LanguageEnum.CHINESE)
