@@ -112,19 +112,19 @@ public class ArchieveUi : Window
             // Each killed id must have a matching monster entry; a null result would throw on
             // MonsterType.
             var enemyIll = Singleton<GamePlayManager>.Instance.m_IlluData.FindMonsterIll(one);
-            int enemyUint = 0;
+            int awardCount = 0;
             if (enemyIll.MonsterType == MonsterEnum.monster)
             {
                 // Integer division: a monster shows a hint only once its kill count reaches 100,
                 // e.g. 99 kills gives 0 and 250 kills gives 2.
-                enemyUint = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[one] / 100;
+                awardCount = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[one] / 100;
             }
             else if (enemyIll.MonsterType == MonsterEnum.boss)
             {
                 // A boss needs 10 kills before it counts, e.g. 9 gives 0 and 10 gives 1.
-                enemyUint = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[one] / 10;
+                awardCount = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[one] / 10;
             }
-            if (enemyUint > 0)
+            if (awardCount > 0)
             {
                 enemyHint = true;
                 break;
@@ -142,12 +142,12 @@ public class ArchieveUi : Window
         foreach (var one in Singleton<GamePlayManager>.Instance.AllMonsterKillCount.Keys)
         {
             var enemyIll = Singleton<GamePlayManager>.Instance.m_IlluData.FindMonsterIll(one);
-            int enemyUint = 0;
+            int awardCount = 0;
             if (enemyIll.MonsterType == MonsterEnum.monster)
             {
-                enemyUint = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[one] / 100;
+                awardCount = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[one] / 100;
             }
-            if (enemyUint > 0)
+            if (awardCount > 0)
             {
                 monsterHint = true;
                 break;
@@ -165,12 +165,12 @@ public class ArchieveUi : Window
         foreach (var one in Singleton<GamePlayManager>.Instance.AllMonsterKillCount.Keys)
         {
             var enemyIll = Singleton<GamePlayManager>.Instance.m_IlluData.FindMonsterIll(one);
-            int enemyUint = 0;
+            int awardCount = 0;
             if (enemyIll.MonsterType == MonsterEnum.boss)
             {
-                enemyUint = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[one] / 10;
+                awardCount = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[one] / 10;
             }
-            if (enemyUint > 0)
+            if (awardCount > 0)
             {
                 bossHint = true;
                 break;

@@ -210,19 +210,19 @@ public class MainUi : Window
             foreach (var item in Singleton<GamePlayManager>.Instance.AllMonsterKillCount.Keys)
             {
                 var illMonster = Singleton<GamePlayManager>.Instance.m_IlluData.FindMonsterIll(item);
-                int index = 0;
+                int awardCount = 0;
                 // A monster entry counts once it reaches a kill milestone: 100 kills for small
                 // monsters, 10 for bosses. For example, 99 small kills gives 0 and 100 gives 1.
                 // Other monster types never count.
                 if (illMonster.MonsterType == MonsterEnum.SmallMonster)
                 {
-                    index = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[item] / 100;
+                    awardCount = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[item] / 100;
                 }
                 else if (illMonster.MonsterType == MonsterEnum.BossMonster)
                 {
-                    index = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[item] / 10;
+                    awardCount = Singleton<GamePlayManager>.Instance.AllMonsterKillCount[item] / 10;
                 }
-                if (index > 0)
+                if (awardCount > 0)
                 {
                     showArcHint = true;
                     break;
