@@ -143,12 +143,12 @@ public class Character
         {
             CharacterBase charBase = Singleton<GamePlayManager>.Instance.m_CharacterData.CharacterList[0];
 
-            PlayerLevelBase obj = Singleton<GamePlayManager>.Instance.m_PlayerData.FindPlayerLevelBase(Level);
-            if (obj != null)
+            PlayerLevelBase playerLevel = Singleton<GamePlayManager>.Instance.m_PlayerData.FindPlayerLevelBase(Level);
+            if (playerLevel != null)
             {
-                if (obj.MonsterProductPro != null)
+                if (playerLevel.MonsterProductPro != null)
                 {
-                    int resultIndex = GameGlobalManager.RandomChoose(obj.MonsterProductPro);
+                    int resultIndex = GameGlobalManager.RandomChoose(playerLevel.MonsterProductPro);
                     charBase = Singleton<GamePlayManager>.Instance.m_CharacterData.CharacterList[resultIndex];
                 }
             }
