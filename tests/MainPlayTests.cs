@@ -117,8 +117,8 @@ public class MergeLevelTests
     /// </summary>
     static CharacterBehavior Spawn(GamePlayManager game, int id)
     {
-        var obj = Singleton<ObjectManager>.Instance.InstantiateObject(game.m_CharacterData.FindCharacter(id).OutLook, true);
-        var behavior = obj.GetComponent<CharacterBehavior>();
+        var spawned = Singleton<ObjectManager>.Instance.InstantiateObject(game.m_CharacterData.FindCharacter(id).OutLook, true);
+        var behavior = spawned.GetComponent<CharacterBehavior>();
         behavior.Init(game.AllCharacterDic[id]);
         game.CurAllCharacterBehvior.Add(behavior);
         game.CurAllCharacter.Add(id);
