@@ -80,11 +80,11 @@ public sealed class PlayerRun
     {
         Match named = Regex.Match(end, @"^(away:)?(.+)\[(\d+)\]$");
         if (!named.Success) return end.Replace(',', ' ');
-        var at = Regex.Matches(show, "scene " + Regex.Escape(named.Groups[2].Value) + " at (\\d+),(\\d+)");
-        Match it = at[int.Parse(named.Groups[3].Value) - 1];
-        int x = int.Parse(it.Groups[1].Value);
+        var places = Regex.Matches(show, "scene " + Regex.Escape(named.Groups[2].Value) + " at (\\d+),(\\d+)");
+        Match place = places[int.Parse(named.Groups[3].Value) - 1];
+        int x = int.Parse(place.Groups[1].Value);
         if (named.Groups[1].Success) x += x < 540 ? 300 : -300;
-        return x + " " + it.Groups[2].Value;
+        return x + " " + place.Groups[2].Value;
     }
 
     static int Echoed(StringBuilder output)
