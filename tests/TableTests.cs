@@ -100,18 +100,18 @@ public class TableTests
     {
         Singleton<ConfigManager>.Instance.Clear();
         PlayerData player = Load<PlayerData>();
-        List<PlayerLevelBase> list = player.PlayerLevelList;
+        List<PlayerLevelBase> rows = player.PlayerLevelList;
         // LevelUp takes the top level from the last row, and production reads the row of the
         // current level (0 included) without a null check.
-        for (int level = 0; level <= list[list.Count - 1].Level; level++)
+        for (int level = 0; level <= rows[rows.Count - 1].Level; level++)
         {
             Assert.Equal(level, player.FindPlayerLevelBase(level).Level);
         }
-        Assert.Null(player.FindPlayerLevelBase(list[list.Count - 1].Level + 1));
+        Assert.Null(player.FindPlayerLevelBase(rows[rows.Count - 1].Level + 1));
         // Merging and the saved positional lists take character id n at index n - 1.
         List<CharacterBase> characters = Load<CharacterData>().CharacterList;
         Assert.Equal(Enumerable.Range(1, characters.Count), characters.Select(it => it.Id));
-        foreach (PlayerLevelBase row in list)
+        foreach (PlayerLevelBase row in rows)
         {
             Assert.InRange(row.MonsterProductPro.Count, 1, characters.Count);
         }
