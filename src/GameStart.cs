@@ -125,7 +125,7 @@ public class GameStart : MonoSingleton<GameStart>
         {
             // Going to background ends the unbiased-time session and saves, but not while a battle
             // is running.
-            MonoSingleton<UnbiasedTime>.instance.SessionEnd();
+            MonoSingleton<UnbiasedTime>.Instance.SessionEnd();
             if (Singleton<GamePlayManager>.Instance.IsOneGame)
             {
                 if (!Singleton<BattleManager>.Instance.IsBattle)
@@ -140,7 +140,7 @@ public class GameStart : MonoSingleton<GameStart>
             // step is skipped on this resume.
             bool isShowWait = Singleton<UiManager>.Instance.IsShowWindow("WaitUi.prefab");
             Singleton<UiManager>.Instance.CloseWnd("WaitUi.prefab", false);
-            MonoSingleton<UnbiasedTime>.instance.SessionStart();
+            MonoSingleton<UnbiasedTime>.Instance.SessionStart();
             if (!isShowWait)
             {
                 if (Singleton<GamePlayManager>.Instance.IsOneGame)

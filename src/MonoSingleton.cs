@@ -22,11 +22,6 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
         }
     }
 
-    public static T instance
-    {
-        get { return Instance; }
-    }
-
     protected virtual void Awake()
     {
         m_Instance = this as T;
