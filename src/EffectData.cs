@@ -7,12 +7,11 @@ using ProtoBuf;
 public class EffectData : ExcelBase
 {
     /// <summary>
-    /// The XML element name EffectPropertyList, not the property name, must match the exported
-    /// data.
+    /// The XML element name EffectPropertyList must match the exported data.
     /// </summary>
     [ProtoMember(1)]
     [XmlElement("EffectPropertyList")]
-    public List<EffectProperty> MagicPropertyList { get; set; }
+    public List<EffectProperty> EffectPropertyList { get; set; }
 
     private Dictionary<int, EffectProperty> m_EffectProDic;
 
@@ -22,7 +21,7 @@ public class EffectData : ExcelBase
     /// </summary>
     public override void Construction()
     {
-        MagicPropertyList = new List<EffectProperty>();
+        EffectPropertyList = new List<EffectProperty>();
         for (int i = 0; i < 40; i++)
         {
             EffectProperty effectProperty = new EffectProperty();
@@ -30,7 +29,7 @@ public class EffectData : ExcelBase
             effectProperty.SoundName = "";
             effectProperty.ParentTrs = "";
             effectProperty.OutLook = (5000 + i).ToString();
-            MagicPropertyList.Add(effectProperty);
+            EffectPropertyList.Add(effectProperty);
         }
     }
 
@@ -42,9 +41,9 @@ public class EffectData : ExcelBase
     public override void Init()
     {
         m_EffectProDic = new Dictionary<int, EffectProperty>();
-        for (int count = MagicPropertyList.Count, i = 0; i < count; i++)
+        for (int count = EffectPropertyList.Count, i = 0; i < count; i++)
         {
-            EffectProperty item = MagicPropertyList[i];
+            EffectProperty item = EffectPropertyList[i];
             if (!m_EffectProDic.ContainsKey(item.Id))
             {
                 m_EffectProDic.Add(item.Id, item);
