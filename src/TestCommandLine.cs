@@ -113,13 +113,11 @@ public class TestCommandLine : Singleton<TestCommandLine>
         }
         else if (content.StartsWith("addprob"))
         {
-            string[] args = content.Split(' ');
             // Any argument is ignored, and TestProb is always set to 100.
             BattleUi.TestProb = 100f;
         }
         else if (content.StartsWith("monsterdeath"))
         {
-            string[] args = content.Split(' ');
             Singleton<BattleManager>.Instance.AllMonsterDeath();
         }
         else if (content.StartsWith("level"))
